@@ -1,0 +1,207 @@
+// Stand-in for SQL Server Compact (System.Data.SqlServerCe), which cannot be had here. It holds only
+// the members the add-in calls and hands the work on to SQLite through Debian's Mono.Data.Sqlite:
+// an .sdf file here is an SQLite database.
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+using Mono.Data.Sqlite;
+
+namespace System.Data.SqlServerCe
+{
+    public class SqlCeException : DbException
+    {
+        public SqlCeException(string message, Exception inner = null) : base(message, inner) { }
+
+        // Every SQLite error reaches the caller as SqlCeException, the only type the add-in catches.
+        internal static T Wrap<T>(Func<T> call)
+        {
+            try { return call(); }
+            catch (SqliteException ex) { throw new SqlCeException(ex.Message, ex); }
+        }
+    }
+
+    public sealed class SqlCeConnection : IDisposable
+    {
+        internal readonly SqliteConnection Inner;
+        private readonly string path;
+
+        // "Data Source=<path>;Password=;...": backslashes in the path stand for folders.
+        public SqlCeConnection(string connectionString)
+        {
+            foreach (string part in connectionString.Split(';'))
+            {
+                if (part.Trim().StartsWith("Data Source", StringComparison.OrdinalIgnoreCase))
+                {
+                    path = part.Substring(part.IndexOf('=') + 1).Trim().Replace('\\', '/');
+                }
+            }
+            Inner = new SqliteConnection("Data Source=" + path);
+        }
+
+        public void Open()
+        {
+            // SQL Server Compact refuses a missing file, where SQLite would create it.
+            if (!File.Exists(path))
+            {
+                throw new SqlCeException("The database file cannot be found. Check the path to the database. [ Data Source = " + path + " ]");
+            }
+            SqlCeException.Wrap(() =>
+            {
+                Inner.Open();
+                // Write-ahead logging lets one connection write while another holds a read
+                // transaction open, as SQL Server Compact allows.
+                using (SqliteCommand cmd = new SqliteCommand("PRAGMA journal_mode=WAL", Inner))
+                {
+                    return cmd.ExecuteNonQuery();
+                }
+            });
+        }
+
+        public SqlCeTransaction BeginTransaction()
+        {
+            return new SqlCeTransaction(SqlCeException.Wrap(() => Inner.BeginTransaction()));
+        }
+
+        public void Close() { Inner.Close(); }
+
+        public void Dispose() { Inner.Dispose(); }
+    }
+
+    public sealed class SqlCeTransaction
+    {
+        private readonly SqliteTransaction inner;
+
+        internal SqlCeTransaction(SqliteTransaction transaction) { inner = transaction; }
+
+        public void Commit() { SqlCeException.Wrap(() => { inner.Commit(); return 0; }); }
+
+        public void Rollback() { SqlCeException.Wrap(() => { inner.Rollback(); return 0; }); }
+    }
+
+    public sealed class SqlCeParameter
+    {
+        internal readonly string Name;
+        internal readonly object Value;
+
+        public SqlCeParameter(string parameterName, object value)
+        {
+            Name = parameterName;
+            Value = value;
+        }
+    }
+
+    public sealed class SqlCeCommand : IDisposable
+    {
+        private readonly SqliteCommand inner;
+
+        public List<SqlCeParameter> Parameters { get; } = new List<SqlCeParameter>();
+
+        public SqlCeCommand(string commandText, SqlCeConnection connection)
+        {
+            // SQL Server Compact's N'...' literals are plain '...' literals in SQLite.
+            inner = new SqliteCommand(Regex.Replace(commandText, @"(?<![\w'])N'", "'"), connection.Inner);
+        }
+
+        internal SqliteCommand Prepared()
+        {
+            inner.Parameters.Clear();
+            foreach (SqlCeParameter parm in Parameters)
+            {
+                inner.Parameters.Add(new SqliteParameter(parm.Name, parm.Value ?? DBNull.Value));
+            }
+            return inner;
+        }
+
+        public int ExecuteNonQuery()
+        {
+            return SqlCeException.Wrap(() => Prepared().ExecuteNonQuery());
+        }
+
+        public object ExecuteScalar()
+        {
+            object value = SqlCeException.Wrap(() => Prepared().ExecuteScalar());
+            // SQL Server Compact gives int for COUNT, MAX and int columns, where SQLite gives long.
+            if (value is long && (long)value >= int.MinValue && (long)value <= int.MaxValue)
+            {
+                return (int)(long)value;
+            }
+            return value;
+        }
+
+        public void Dispose() { inner.Dispose(); }
+    }
+
+    public sealed class SqlCeDataAdapter
+    {
+        internal readonly SqliteDataAdapter Inner = new SqliteDataAdapter();
+
+        public SqlCeCommand SelectCommand { get; }
+
+        public SqlCeDataAdapter(string selectCommandText, SqlCeConnection connection)
+            : this(new SqlCeCommand(selectCommandText, connection)) { }
+
+        public SqlCeDataAdapter(SqlCeCommand selectCommand) { SelectCommand = selectCommand; }
+
+        public int Fill(DataSet dataSet, string srcTable)
+        {
+            DataTable table = dataSet.Tables[srcTable] ?? dataSet.Tables.Add(srcTable);
+            return SqlCeException.Wrap(() =>
+            {
+                using (SqliteDataReader reader = SelectCommand.Prepared().ExecuteReader())
+                {
+                    for (int i = 0; i < reader.FieldCount; i++)
+                    {
+                        if (!table.Columns.Contains(reader.GetName(i)))
+                        {
+                            table.Columns.Add(reader.GetName(i), reader.GetFieldType(i));
+                        }
+                    }
+                    int count = 0;
+                    for (; reader.Read(); count++)
+                    {
+                        DataRow row = table.NewRow();
+                        for (int i = 0; i < reader.FieldCount; i++)
+                        {
+                            row[reader.GetName(i)] = ReadValue(reader, i);
+                        }
+                        table.Rows.Add(row);
+                    }
+                    table.AcceptChanges();
+                    return count;
+                }
+            });
+        }
+
+        private static object ReadValue(SqliteDataReader reader, int i)
+        {
+            try
+            {
+                return reader.GetValue(i);
+            }
+            catch (FormatException)
+            {
+                // A datetime column can hold culture-formatted text (a DateTime's ToString()), which
+                // SQL Server Compact stores as a date; Mono.Data.Sqlite only parses ISO 8601.
+                return DateTime.Parse(reader.GetString(i), CultureInfo.CurrentCulture);
+            }
+        }
+
+        // Writes the table's changed rows with the commands a SqlCeCommandBuilder made.
+        public int Update(DataSet dataSet, string srcTable)
+        {
+            Inner.SelectCommand = SelectCommand.Prepared();
+            return SqlCeException.Wrap(() => Inner.Update(dataSet, srcTable));
+        }
+    }
+
+    public sealed class SqlCeCommandBuilder
+    {
+        // The builder hooks itself to the adapter and makes the INSERT, UPDATE and DELETE it needs.
+        public SqlCeCommandBuilder(SqlCeDataAdapter adapter)
+        {
+            new SqliteCommandBuilder(adapter.Inner);
+        }
+    }
+}
