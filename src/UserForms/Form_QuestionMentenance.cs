@@ -11,6 +11,38 @@ namespace CalriTix.UserForms
 {
     public partial class Form_QuestionMentenance : Form
     {
+        private string strID;                     //教科ID
+        private int tabIndex = 0;                 //シリーズ欄のタブ順
+        private List<string> SashiList;           //冊子のシンボル（listSashiBox と同じ並び）
+        private Dictionary<string, string> downLoadArry = new Dictionary<string, string>();   //選択リスト（問題ID, ファイル名）
+
+        public Form_QuestionMentenance()
+        {
+            InitializeComponent();
+        }
+
+        private void Form_QuestionMentenance_Load(object sender, EventArgs e)
+        {
+            strID = ClsDB.GetKyokaID();
+
+            // "JH" のシリーズがインストールされていれば高校（システム数学）の配置
+            if (ClsDB.GetDataSetSeriesPropaty(strID, "JH").Rows.Count > 0)
+            {
+                MakeSeriesPropaty(2);
+            }
+            else
+            {
+                MakeSeriesPropaty(1);
+            }
+            MakeSeriesListBox();
+
+            //問題一覧
+            DataTable dt = ClsDB.GetMondaiMydata(ClsDB.GetConnectStringKyoka(strID));
+            foreach (DataRow row in dt.Rows)
+            {
+                dataGridView1.Rows.Add(false, row["id"].ToString(), row["filename"].ToString());
+            }
+        }
 
 
         private void MakeSeriesPropaty(int swSchool)
@@ -325,6 +357,7 @@ namespace CalriTix.UserForms
                 bunrui = dt.Rows[i]["bunrui"].ToString();    //シリーズ種別
                 string simbol = dt.Rows[i]["simbol"].ToString();   //記号
                 string instal = dt.Rows[i]["instal"].ToString();   //インストールファイル名
+                key_id = dt.Rows[i]["keyid"].ToString();   //KeyID
 
                 // A group's panels and labels are set up only when the key differs from the
                 // previous row's. The rows are therefore expected to come back grouped by system.
