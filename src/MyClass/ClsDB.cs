@@ -1039,7 +1039,7 @@ namespace CalriTix.MyClass
                     }
                     int intExist = (int)cmd.ExecuteScalar();
                     string drivePath = GetSysavelRoot();
-                    string catPath = drivePath + "\\SysavelHS\\" + kyokaID;
+                    string catPath = drivePath + "\\sysavelHS\\" + kyokaID;
                     string xmlCat;
                     xmlCat = catPath + "\\question_category.xml";
                     // strTag is a static field that GetCategoryTag fills as a side effect. It has

@@ -128,7 +128,7 @@ namespace CalriTix.UserForms
             doc.Activate();
 
             //セクション
-            for (no = 1; no < doc.Sections.Count; no++)
+            for (no = 1; no <= doc.Sections.Count; no++)
             {
                 //データを取得
                 try
