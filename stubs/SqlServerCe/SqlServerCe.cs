@@ -94,34 +94,50 @@ namespace System.Data.SqlServerCe
 
     public sealed class SqlCeCommand : IDisposable
     {
-        private readonly SqliteCommand inner;
+        private readonly string commandText;
+        private readonly SqlCeConnection connection;
 
         public List<SqlCeParameter> Parameters { get; } = new List<SqlCeParameter>();
 
         public SqlCeCommand(string commandText, SqlCeConnection connection)
         {
             // SQL Server Compact's N'...' literals are plain '...' literals in SQLite.
-            inner = new SqliteCommand(Regex.Replace(commandText, @"(?<![\w'])N'", "'"), connection.Inner);
+            this.commandText = Regex.Replace(commandText, @"(?<![\w'])N'", "'");
+            this.connection = connection;
         }
 
+        // A new SQLite command for each run: disposing it finalizes its statement, which would
+        // otherwise keep the database locked after the connection is closed.
         internal SqliteCommand Prepared()
         {
-            inner.Parameters.Clear();
+            SqliteCommand cmd = new SqliteCommand(commandText, connection.Inner);
             foreach (SqlCeParameter parm in Parameters)
             {
-                inner.Parameters.Add(new SqliteParameter(parm.Name, parm.Value ?? DBNull.Value));
+                cmd.Parameters.Add(new SqliteParameter(parm.Name, parm.Value ?? DBNull.Value));
             }
-            return inner;
+            return cmd;
         }
 
         public int ExecuteNonQuery()
         {
-            return SqlCeException.Wrap(() => Prepared().ExecuteNonQuery());
+            return SqlCeException.Wrap(() =>
+            {
+                using (SqliteCommand cmd = Prepared())
+                {
+                    return cmd.ExecuteNonQuery();
+                }
+            });
         }
 
         public object ExecuteScalar()
         {
-            object value = SqlCeException.Wrap(() => Prepared().ExecuteScalar());
+            object value = SqlCeException.Wrap(() =>
+            {
+                using (SqliteCommand cmd = Prepared())
+                {
+                    return cmd.ExecuteScalar();
+                }
+            });
             // SQL Server Compact gives int for COUNT, MAX and int columns, where SQLite gives long.
             if (value is long && (long)value >= int.MinValue && (long)value <= int.MaxValue)
             {
@@ -130,7 +146,7 @@ namespace System.Data.SqlServerCe
             return value;
         }
 
-        public void Dispose() { inner.Dispose(); }
+        public void Dispose() { }
     }
 
     public sealed class SqlCeDataAdapter
@@ -149,7 +165,8 @@ namespace System.Data.SqlServerCe
             DataTable table = dataSet.Tables[srcTable] ?? dataSet.Tables.Add(srcTable);
             return SqlCeException.Wrap(() =>
             {
-                using (SqliteDataReader reader = SelectCommand.Prepared().ExecuteReader())
+                using (SqliteCommand cmd = SelectCommand.Prepared())
+                using (SqliteDataReader reader = cmd.ExecuteReader())
                 {
                     for (int i = 0; i < reader.FieldCount; i++)
                     {
@@ -191,8 +208,10 @@ namespace System.Data.SqlServerCe
         // Writes the table's changed rows with the commands a SqlCeCommandBuilder made.
         public int Update(DataSet dataSet, string srcTable)
         {
-            Inner.SelectCommand = SelectCommand.Prepared();
-            return SqlCeException.Wrap(() => Inner.Update(dataSet, srcTable));
+            using (Inner.SelectCommand = SelectCommand.Prepared())
+            {
+                return SqlCeException.Wrap(() => Inner.Update(dataSet, srcTable));
+            }
         }
     }
 
