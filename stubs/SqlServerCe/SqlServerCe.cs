@@ -37,7 +37,9 @@ namespace System.Data.SqlServerCe
                     path = part.Substring(part.IndexOf('=') + 1).Trim().Replace('\\', '/');
                 }
             }
-            Inner = new SqliteConnection("Data Source=" + path);
+            // Write-ahead logging lets one connection write while another holds a read transaction
+            // open, as SQL Server Compact allows. Mono.Data.Sqlite sets the mode at each open.
+            Inner = new SqliteConnection("Data Source=" + path + ";Journal Mode=WAL");
         }
 
         public void Open()
@@ -47,16 +49,7 @@ namespace System.Data.SqlServerCe
             {
                 throw new SqlCeException("The database file cannot be found. Check the path to the database. [ Data Source = " + path + " ]");
             }
-            SqlCeException.Wrap(() =>
-            {
-                Inner.Open();
-                // Write-ahead logging lets one connection write while another holds a read
-                // transaction open, as SQL Server Compact allows.
-                using (SqliteCommand cmd = new SqliteCommand("PRAGMA journal_mode=WAL", Inner))
-                {
-                    return cmd.ExecuteNonQuery();
-                }
-            });
+            SqlCeException.Wrap(() => { Inner.Open(); return 0; });
         }
 
         public SqlCeTransaction BeginTransaction()
