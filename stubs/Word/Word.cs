@@ -56,7 +56,8 @@ namespace Microsoft.Office.Interop.Word
             ref object OpenAndRepair, ref object DocumentDirection, ref object NoEncodingDialog, ref object XMLTransform)
         {
             string path = (string)FileName;
-            byte[] bytes = File.ReadAllBytes(path);
+            // Backslashes stand for folders, also in a path that starts with a drive letter.
+            byte[] bytes = File.ReadAllBytes(path.Replace('\\', '/'));
             XElement body;
             if (bytes.Length > 1 && bytes[0] == 'P' && bytes[1] == 'K')
             {
