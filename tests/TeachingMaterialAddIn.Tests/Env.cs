@@ -56,7 +56,7 @@ namespace TeachingMaterialAddIn.Tests
         protected static List<object[]> Query(string file, string sql)
         {
             List<object[]> rows = new List<object[]>();
-            using (SqliteConnection cn = new SqliteConnection("Data Source=" + file))
+            using (SqliteConnection cn = new SqliteConnection("Data Source=" + file + ";Journal Mode=Default"))
             {
                 cn.Open();
                 using (SqliteCommand cmd = new SqliteCommand(sql, cn))
@@ -181,16 +181,19 @@ namespace TeachingMaterialAddIn.Tests
                         else if (form.GetType().Name == "DialogForm")
                         {
                             object dialog = Field(form, "owner");
+                            answered.Add(form);
                             if (dialog is FolderBrowserDialog)
                             {
                                 FieldInfo(dialog, "selectedPath").SetValue(dialog, queue.Dequeue());
+                                ((Button)Field(dialog, "okButton")).PerformClick();
                             }
                             else
                             {
-                                FieldInfo(dialog, "fileNames").SetValue(dialog, queue.Dequeue().Split('|'));
+                                string[] names = queue.Dequeue().Split('|');
+                                ((ComboBox)Field(dialog, "fileNameComboBox")).Text =
+                                    names.Length == 1 ? names[0] : string.Join(" ", names.Select(n => "\"" + n + "\""));
+                                ((Button)Field(dialog, "openSaveButton")).PerformClick();
                             }
-                            answered.Add(form);
-                            form.DialogResult = DialogResult.OK;
                         }
                     }
                 };
