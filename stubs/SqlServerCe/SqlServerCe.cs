@@ -52,9 +52,11 @@ namespace System.Data.SqlServerCe
             SqlCeException.Wrap(() => { Inner.Open(); return 0; });
         }
 
+        // A deferred transaction takes no write lock until it writes, so other connections may
+        // write meanwhile, as under SQL Server Compact; Mono.Data.Sqlite's default is immediate.
         public SqlCeTransaction BeginTransaction()
         {
-            return new SqlCeTransaction(SqlCeException.Wrap(() => Inner.BeginTransaction()));
+            return new SqlCeTransaction(SqlCeException.Wrap(() => Inner.BeginTransaction(true)));
         }
 
         public void Close() { Inner.Close(); }
