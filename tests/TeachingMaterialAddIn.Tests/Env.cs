@@ -26,8 +26,22 @@ namespace TeachingMaterialAddIn.Tests
         protected static readonly string Root = ClsDB.GetSysavelRoot() + "/sysavelHS";
         protected static readonly string Work = Path.GetFullPath("work");
 
+        // Answers a message box that no Dialogs call expects, so that the test fails instead of hanging.
+        private static int dialogsRunning;
+        private readonly Timer guard = new Timer { Interval = 200 };
+        private readonly List<string> unexpected = new List<string>();
+
         protected AddInTest()
         {
+            guard.Tick += (sender, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => dialogsRunning == 0 && f.Visible && f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    unexpected.Add((string)Field(form, "msgbox_text"));
+                    form.DialogResult = DialogResult.OK;
+                }
+            };
+            guard.Start();
             foreach (string dir in new[] { Root, "D:", "C:", Work })
             {
                 if (Directory.Exists(dir))
@@ -42,10 +56,12 @@ namespace TeachingMaterialAddIn.Tests
 
         public void Dispose()
         {
+            guard.Dispose();
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 form.Dispose();
             }
+            Assert.Empty(unexpected);
         }
 
         protected static string Repo(string subject)
@@ -198,7 +214,15 @@ namespace TeachingMaterialAddIn.Tests
                     }
                 };
                 timer.Start();
-                action();
+                dialogsRunning++;
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    dialogsRunning--;
+                }
             }
             return messages;
         }
