@@ -178,6 +178,29 @@ namespace TeachingMaterialAddIn.Tests
         }
 
         [Fact]
+        public void TemplatesNamesSubjectsAndSeriesSettings()
+        {
+            string root = ClsDB.GetSysavelRoot();
+            Assert.Equal(7, ClsDB.GetDataSetTextBooks().Rows.Count);
+            Assert.Equal(new object[] { "標準" }, ClsDB.GetDataSetTemplates("Math", 1).Rows.Cast<DataRow>().Select(r => r["title"]));
+            Assert.Equal(new object[] { "指定なし", "氏名欄" }, ClsDB.GetDataSetTemplates("Math", 2).Rows.Cast<DataRow>().Select(r => r["title"]));
+            Assert.Equal(new[] { root + "\\sysavelHS\\Templates\\標準.dotx", root + "\\sysavelHS\\Templates\\氏名欄.docx", root + "\\sysavelHS\\Templates\\氏名欄.docx", null },
+                new[] { ClsDB.GetQTemplatePath("Math", "標準"), ClsDB.GetQNameColumnPath("Math", "氏名欄"), ClsDB.GetNamesPath("Math", "1001"), ClsDB.GetNamesPath("Math", "1000") });
+            ClsDB.DeletTemplates_Names("Math", "1001", "names");
+            Assert.Null(ClsDB.GetPNamesID("Math", "氏名欄"));
+            Assert.Equal("1001", ClsDB.GetPTemplateID("Math", "標準"));
+
+            Assert.Equal(-1, ClsDB.UpdatePrintDirectoryCode("Math", "", "100003"));
+            Assert.Equal(0, ClsDB.UpdatePrintDirectoryCode("Math", "D1", "100003"));
+            Assert.Equal(new object[] { "確認テスト" }, ClsDB.GetPrintDataSetTag("Math", "D1").Rows.Cast<DataRow>().Select(r => r["title"]));
+
+            ClsDB.UpdateSashibunrui("Math", "A1T,A1P");
+            Assert.Equal("A1T,A1P", Scalar(Repo("Math"), "SELECT input_option FROM property_types WHERE id = 1005"));
+            ClsDB.SetSeriesBunrui("Math", "CPA1");
+            Assert.Equal(new object[] { "CPA1" }, ClsDB.GetDataSetSeriesPropaty("Math", "H").Rows.Cast<DataRow>().Select(r => r["keyid"]));
+        }
+
+        [Fact]
         public void AMissingDatabaseFileIsReportedAndGivesNoValue()
         {
             File.Delete(Root + "/Configure.sdf");
