@@ -1,5 +1,5 @@
 // Host stand-in: the short program that plays Word's part. It lays out the add-in's data folder where
-// it is missing, creates the Word stand-in, hands it to the add-in, runs the add-in's startup (which
+// it is missing, creates the Word stand-in with a blank document, hands it to the add-in, runs the add-in's startup (which
 // opens the admin menu) and the message loop until the menu closes.
 using System;
 using System.IO;
@@ -18,9 +18,18 @@ namespace WordHost
         public static void Main()
         {
             InstallData();
-            Globals.ThisAddIn = new ThisAddIn { Application = new Microsoft.Office.Interop.Word.Application() };
+            Globals.ThisAddIn = new ThisAddIn { Application = StartWord() };
             Globals.ThisAddIn.ThisAddIn_Startup(null, EventArgs.Empty);
             Application.Run(Application.OpenForms[0]);
+        }
+
+        // Starts Word as Word starts: with one blank document open.
+        public static Microsoft.Office.Interop.Word.Application StartWord()
+        {
+            Microsoft.Office.Interop.Word.Application word = new Microsoft.Office.Interop.Word.Application();
+            object missing = Type.Missing;
+            word.Documents.Add(ref missing, ref missing, ref missing, ref missing);
+            return word;
         }
 
         // Creates Configure.sdf, each subject's Repository.sdf and its category files under the

@@ -18,7 +18,7 @@ using Xunit;
 namespace TeachingMaterialAddIn.Tests
 {
     /// <summary>
-    /// Each test starts from the data the host lays out and a new Word stand-in; files the test makes
+    /// Each test starts from the data the host lays out and Word as the host starts it; files the test makes
     /// go under "work" in the working folder.
     /// </summary>
     public abstract class AddInTest : IDisposable
@@ -51,7 +51,7 @@ namespace TeachingMaterialAddIn.Tests
             }
             Directory.CreateDirectory(Work);
             WordHost.Program.InstallData();
-            Globals.ThisAddIn = new ThisAddIn { Application = new Microsoft.Office.Interop.Word.Application() };
+            Globals.ThisAddIn = new ThisAddIn { Application = WordHost.Program.StartWord() };
         }
 
         public void Dispose()

@@ -36,14 +36,13 @@ namespace TeachingMaterialAddIn.Tests
             Assert.Equal("", Run("button1_Click", docx));
             Assert.Contains("問題の本文です。", File.ReadAllText(Path.Combine(Work, "w1-Mon.xml")));
             Assert.Contains("別解と解答です。", File.ReadAllText(Path.Combine(Work, "w1-AnR.xml")));
-            Assert.Null(Word.ActiveDocument);
+            Assert.Equal("文書1", Word.ActiveDocument.FullName);
         }
 
         [Fact]
         public void PouringNumbersEachInsertedQuestion()
         {
-            object missing = System.Type.Missing;
-            Document doc = Word.Documents.Add(ref missing, ref missing, ref missing, ref missing);
+            Document doc = Word.ActiveDocument;
             Assert.Equal("", Run("button2_Click", WordXml("a.xml", "問$$ 計算せよ。") + "|" + WordXml("b.xml", "問$$ 証明せよ。")));
             Assert.Equal("問１ 計算せよ。\r\r\r\r問２ 証明せよ。\r\r", doc.Sections[1].Range.Text);
             Assert.Contains("w:eastAsia=\"ＭＳ ゴシック\"", doc.Sections[1].Range.WordOpenXML);
