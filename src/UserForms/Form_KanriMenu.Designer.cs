@@ -175,6 +175,7 @@ namespace CalriTix.UserForms
             this.button6.Text = "プリントメンテナンス";
             this.button6.UseVisualStyleBackColor = true;
             this.button6.Visible = false;
+            this.button6.Click += new System.EventHandler(this.buttonPrintMnt_Click);
             // 
             // buttonPropaty
             // 

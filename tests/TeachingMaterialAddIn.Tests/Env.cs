@@ -155,7 +155,8 @@ namespace TeachingMaterialAddIn.Tests
             throw new MissingFieldException(target.GetType().Name, name);
         }
 
-        // Clicks a button of the form, or runs the handler of a hidden or unwired one.
+        // Clicks a button of the form, shown first as a hidden one must be to take a click, or runs the
+        // handler of an unwired one.
         protected static void Click(Form form, string button)
         {
             if (button.EndsWith("_Click"))
@@ -165,7 +166,9 @@ namespace TeachingMaterialAddIn.Tests
             }
             else
             {
-                ((Button)Field(form, button)).PerformClick();
+                Button control = (Button)Field(form, button);
+                control.Visible = true;
+                control.PerformClick();
             }
         }
 

@@ -59,11 +59,11 @@ namespace TeachingMaterialAddIn.Tests
             using (Form_KanriMenu menu = new Form_KanriMenu())
             {
                 menu.Show();
-                Click(menu, "buttonPrintMnt_Click");
+                Click(menu, "button6");
                 Assert.Equal(new object[] { "単元プリント", "確認テスト" }, Column(Globals.ThisAddIn.formPrintMnt, "title"));
 
                 ClsDB.KyokaSave("理科", "Science");
-                Click(menu, "buttonPrintMnt_Click");
+                Click(menu, "button6");
                 Assert.Equal(new object[] { "確認テスト" }, Column(Globals.ThisAddIn.formPrintMnt, "title"));
             }
         }
