@@ -47,7 +47,7 @@ namespace System.Data.SqlServerCe
             // SQL Server Compact refuses a missing file, where SQLite would create it.
             if (!File.Exists(path))
             {
-                throw new SqlCeException("The database file cannot be found. Check the path to the database. [ Data Source = " + path + " ]");
+                throw new SqlCeException("No database file at " + path);
             }
             SqlCeException.Wrap(() => { Inner.Open(); return 0; });
         }

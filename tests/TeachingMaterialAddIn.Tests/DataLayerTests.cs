@@ -38,7 +38,7 @@ namespace TeachingMaterialAddIn.Tests
         public void DbClearEmptiesTheTestRepositoryAndFirstReportsAMissingFile()
         {
             string[] missing = Menu("button4");
-            Assert.StartsWith("The database file cannot be found.", missing[0]);
+            Assert.Equal("No database file at " + Target, missing[0]);
             Assert.Equal("削除完了しました！", missing[1]);
 
             NewRepository(Target);
@@ -205,7 +205,7 @@ namespace TeachingMaterialAddIn.Tests
         {
             File.Delete(Root + "/Configure.sdf");
             string id = null;
-            Assert.Equal(new[] { "The database file cannot be found. Check the path to the database. [ Data Source = " + Root + "/Configure.sdf ]" },
+            Assert.Equal(new[] { "No database file at " + Root + "/Configure.sdf" },
                 Dialogs(() => id = ClsDB.GetKyokaID()));
             Assert.Equal("", id);
         }
