@@ -1,10 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CalriTix.MyClass;
-using CalriTix.UserForms;
 using Xunit;
 
 namespace TeachingMaterialAddIn.Tests
@@ -25,19 +25,10 @@ namespace TeachingMaterialAddIn.Tests
             return Query(file, "SELECT " + column + " FROM " + table + " ORDER BY " + column).Select(r => r[0]).ToArray();
         }
 
-        private static string[] Menu(string button, Func<string, DialogResult> answer = null)
-        {
-            using (Form_KanriMenu menu = new Form_KanriMenu())
-            {
-                menu.Show();
-                return Dialogs(() => Click(menu, button), answer).ToArray();
-            }
-        }
-
         [Fact]
         public void DbClearEmptiesTheTestRepositoryAndFirstReportsAMissingFile()
         {
-            string[] missing = Menu("button4");
+            List<string> missing = Menu("button4");
             Assert.Equal("No database file at " + Target, missing[0]);
             Assert.Equal("削除完了しました！", missing[1]);
 

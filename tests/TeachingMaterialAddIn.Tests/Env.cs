@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using CalriTix;
 using CalriTix.MyClass;
+using CalriTix.UserForms;
 using Mono.Data.Sqlite;
 using Xunit;
 
@@ -233,6 +234,21 @@ namespace TeachingMaterialAddIn.Tests
         protected static List<string> Dialogs(Action action, params string[] files)
         {
             return Dialogs(action, null, files);
+        }
+
+        // Clicks the button of a new admin menu, answering its dialogs as Dialogs does.
+        protected static List<string> Menu(string button, Func<string, DialogResult> answer, params string[] files)
+        {
+            using (Form_KanriMenu menu = new Form_KanriMenu())
+            {
+                menu.Show();
+                return Dialogs(() => Click(menu, button), answer, files);
+            }
+        }
+
+        protected static List<string> Menu(string button, params string[] files)
+        {
+            return Menu(button, null, files);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using CalriTix.MyClass;
-using CalriTix.UserForms;
 using Xunit;
 
 namespace TeachingMaterialAddIn.Tests
@@ -20,15 +19,11 @@ namespace TeachingMaterialAddIn.Tests
         {
             Docx("q1.docx", new[] { "問題 次の計算をせよ。" }, new[] { "解答 答えは 4 です。" });
             string csv = Csv("questions.csv", "教科,学校種,年度", MathRow);
-            using (Form_KanriMenu menu = new Form_KanriMenu())
-            {
-                menu.Show();
-                var messages = Dialogs(() => Click(menu, "button_CSV"), csv);
-                // The WPF preview cannot load under Mono: each section reports it, and the import stops
-                // after the row.
-                Assert.All(messages.Take(2), m => Assert.Contains("ReachFramework", m));
-                Assert.Equal(new[] { "q1.docx　でエラーが発生しました！", "1 件 登録完了しました！" }, messages.Skip(2));
-            }
+            var messages = Menu("button_CSV", csv);
+            // The WPF preview cannot load under Mono: each section reports it, and the import stops
+            // after the row.
+            Assert.All(messages.Take(2), m => Assert.Contains("ReachFramework", m));
+            Assert.Equal(new[] { "q1.docx　でエラーが発生しました！", "1 件 登録完了しました！" }, messages.Skip(2));
             Assert.Equal(new object[] { "数と式_007", "0101", "収録データ", "q1.docx" },
                 Query(Repo("Math"), "SELECT title, category_code, my_flg, filename FROM questions WHERE id = 1700001").Single());
             string folder = Root + "/Math_問題/2017/00000/";

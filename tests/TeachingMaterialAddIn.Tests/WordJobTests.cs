@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using CalriTix;
-using CalriTix.UserForms;
 using Microsoft.Office.Interop.Word;
 using Xunit;
 
@@ -22,11 +21,7 @@ namespace TeachingMaterialAddIn.Tests
 
         private static string Run(string handler, params string[] files)
         {
-            using (Form_KanriMenu menu = new Form_KanriMenu())
-            {
-                menu.Show();
-                return string.Join("/", Dialogs(() => Click(menu, handler), files));
-            }
+            return string.Join("/", Menu(handler, files));
         }
 
         [Fact]
