@@ -2308,7 +2308,7 @@ namespace CalriTix.MyClass
                             cmdStrInfo = "UPDATE questions SET uppdate = Null WHERE id = @ID";
 
                             adapters = new SqlCeCommand(cmdStrInfo, cn2);
-                            adapters.Parameters.Add(new SqlCeParameter("@ID", strQuestionID ?? ""));
+                            adapters.Parameters.Add(new SqlCeParameter("@ID", strid));
                             adapters.ExecuteNonQuery();
                         }
                         sqtran.Commit();
@@ -3419,8 +3419,7 @@ namespace CalriTix.MyClass
         public static bool IsMyMondai(string kyokaID, string mondaiID)
         {
             String connectString = GetConnectStringKyoka(kyokaID);
-            // The "10001" default is kept if the query fails. A missing row (null) makes ToString
-            // throw a NullReferenceException, which the SqlCeException handler does not catch.
+            // The "10001" default is kept if the query fails.
             string strFlg = "10001";
 
             using (SqlCeConnection cn = new SqlCeConnection(connectString))
@@ -3433,7 +3432,7 @@ namespace CalriTix.MyClass
                     SqlCeCommand cmd = new SqlCeCommand(cmdQuery, cn);
                     cmd.Parameters.Add(new SqlCeParameter("@ID", mondaiID ?? ""));
                     objv = cmd.ExecuteScalar();
-                    if (objv == System.DBNull.Value)
+                    if (objv == System.DBNull.Value || objv == null)
                     {
                         strFlg = "";
                     }
@@ -3475,7 +3474,7 @@ namespace CalriTix.MyClass
                     SqlCeCommand cmd = new SqlCeCommand(cmdQuery, cn);
                     cmd.Parameters.Add(new SqlCeParameter("@ID", printID ?? ""));
                     objv = cmd.ExecuteScalar();
-                    if (objv == System.DBNull.Value)
+                    if (objv == System.DBNull.Value || objv == null)
                     {
                         strFlg = "";
                     }

@@ -412,7 +412,7 @@ namespace CalriTix.UserForms
 
 
                 //フォルダ作成
-                MakeFolder(treeView1.Nodes[0], rootpath);
+                MakeFolder(clsXml.TNode, rootpath);
 
             }
             catch (Exception ex)
@@ -2089,8 +2089,9 @@ namespace CalriTix.UserForms
 
 
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
 
                 }
@@ -2167,8 +2168,9 @@ namespace CalriTix.UserForms
 
 
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show(ex.Message);
                     }
 
                 }

@@ -62,6 +62,12 @@ namespace TeachingMaterialAddIn.Tests
                 Query(Target, "SELECT title, strftime('%Y-%m-%d %H:%M:%S', created) FROM questions WHERE id = 111001").Single());
             Assert.Equal(new object[] { "TXS1M" }, Ids(Target, "property_values", "value"));
             Assert.Equal(new object[] { 111001 }, Ids(Target, "GridTbl"));
+
+            // Merged again, the rows clash with the first merge's: each table's failure is shown.
+            List<string> again = Menu("buttonDBmarge", t => DialogResult.Yes);
+            Assert.Equal(4, again.Count);
+            Assert.Contains("questions.id", again[1]);
+            Assert.Contains("property_values.question_id", again[2]);
         }
 
         [Fact]
@@ -123,8 +129,12 @@ namespace TeachingMaterialAddIn.Tests
             Assert.Equal("TXS1M", grid["K1005"]);
 
             ClsDB.ExcelQuestionSave("Math", "1700001", row.Select(f => f == "t_001" ? "t_002" : f).ToArray());
+            ClsDB.ExcelQuestionSave("Math", "1700002", row.Select(f => f == "t_001" ? "t_003" : f).ToArray());
             Assert.Equal(0, ClsDB.UppdateGridTbl("Math", "1700001"));
-            Assert.Equal(new object[] { "t_002" }, Ids(Repo("Math"), "GridTbl", "title"));
+            // Both flagged questions were written once, so updating one again leaves the other's row alone.
+            ClsDB.ExcelQuestionSave("Math", "1700001", row.Select(f => f == "t_001" ? "t_002" : f).ToArray());
+            Assert.Equal(0, ClsDB.UppdateGridTbl("Math", "1700001"));
+            Assert.Equal(new object[] { "t_002", "t_003" }, Ids(Repo("Math"), "GridTbl", "title"));
             Assert.Null(Scalar(Repo("Math"), "SELECT uppdate FROM questions WHERE id = 1700001"));
             Assert.Equal(1, ClsDB.GetGridTblCount("Math", "1700001"));
 
@@ -144,6 +154,7 @@ namespace TeachingMaterialAddIn.Tests
                 ClsDB.GetPrintTitleFromID("Math", "100003"), ClsDB.GetPrintCategoryCodeFromID("Math", "100003") });
             Assert.Equal(new[] { false, true, false, true }, new[] {
                 ClsDB.IsMyMondai("Math", "1700001"), ClsDB.IsMyMondai("Math", "200005"), ClsDB.IsMyPrint("Math", "100003"), ClsDB.IsMyPrint("Math", "200001") });
+            Assert.Equal(new[] { false, false }, new[] { ClsDB.IsMyMondai("Math", "1799999"), ClsDB.IsMyPrint("Math", "199999") });
 
             Assert.Equal(0, ClsDB.WritePrintList("Math", "200001", "200005", 1));
             Assert.Equal(0, ClsDB.WritePrintList("Math", "100003", "200005", 1));

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using CalriTix;
+using CalriTix.UserForms;
 using Microsoft.Office.Interop.Word;
 using Xunit;
 
@@ -61,9 +62,20 @@ namespace TeachingMaterialAddIn.Tests
         public void FoldersFollowTheXmlTree()
         {
             string xml = Path.Combine(Root, "Math", "question_category.xml");
-            Assert.Equal("", Run("button_MakeFolderFromXML_Click", xml, Work));
+            string second = Path.Combine(Work, "second");
+            using (Form_KanriMenu menu = new Form_KanriMenu())
+            {
+                menu.Show();
+                // The second run, in the same menu, takes its own file's tree.
+                Assert.Empty(Dialogs(() =>
+                {
+                    Click(menu, "button_MakeFolderFromXML_Click");
+                    Click(menu, "button_MakeFolderFromXML_Click");
+                }, xml, Work, Path.Combine(Root, "Math", "print_category.xml"), second));
+            }
             Assert.True(Directory.Exists(Path.Combine(Work, "問題分類", "中1", "正の数・負の数", "加法と減法")));
             Assert.True(Directory.Exists(Path.Combine(Work, "問題分類", "高1", "2次関数")));
+            Assert.Equal(new[] { "プリント分類" }, Directory.GetDirectories(second).Select(Path.GetFileName));
         }
 
         [Fact]
