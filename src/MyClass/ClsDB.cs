@@ -1867,9 +1867,9 @@ namespace CalriTix.MyClass
                 wordText = wordText.Replace("021_", "");
                 SearchNode(inXmlDoc.DocumentElement, "", wordText);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
-
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
         /// <summary>

@@ -744,6 +744,7 @@ namespace CalriTix.UserForms
                 MessageBox.Show(ex.Message);
 
             }
+            parser.Close();
 
 
             this.BringToFront();
@@ -858,6 +859,7 @@ namespace CalriTix.UserForms
                 MessageBox.Show(ex.Message);
 
             }
+            parser.Close();
             this.BringToFront();
 
         }
@@ -1087,8 +1089,12 @@ namespace CalriTix.UserForms
                         }
                     }
 
-                    //プロパティ登録
-                    ret =ClsDB.ExcelPropertySave(kinfo,  op, fields);
+                    //プロパティ登録（前のセクションのエラー -1 は残す）
+                    int retProp = ClsDB.ExcelPropertySave(kinfo,  op, fields);
+                    if (ret != -1)
+                    {
+                        ret = retProp;
+                    }
 
 
                     //プレビューを作成
@@ -1100,8 +1106,7 @@ namespace CalriTix.UserForms
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
-                    // A section error sets ret to -1, but later sections can overwrite it. The
-                    // return value comes from the last section processed.
+                    // A section error sets ret to -1, and later sections keep it.
                     ret = -1;
                  
 
@@ -1264,6 +1269,7 @@ namespace CalriTix.UserForms
 
                             //サムネイル保存
                             thumbnail.Save(path + @"\" + idname + @"-" + pageIdx.ToString() + ".png");
+                            thumbnail.Dispose();
 
                         }
 
@@ -1284,6 +1290,9 @@ namespace CalriTix.UserForms
 
             try
             {
+                //テンポラリーのdocxを削除
+                System.IO.File.Delete(outFileName.ToString());
+
                 //ファイルにアクセス権を追加
                 ClsWord.AddFileSecurity(saveFormat.ToString(), NowSecurity,
                                 FileSystemRights.FullControl, AccessControlType.Allow);
@@ -1337,7 +1346,12 @@ namespace CalriTix.UserForms
             {
                 encoder.Save(memStream);
                 memStream.Position = 0;
-                thumbnail = new System.Drawing.Bitmap(memStream);
+                // GDI+ needs a bitmap's stream for as long as the bitmap lives, so the one read
+                // from memStream is copied before the stream is disposed.
+                using (System.Drawing.Bitmap streamBitmap = new System.Drawing.Bitmap(memStream))
+                {
+                    thumbnail = new System.Drawing.Bitmap(streamBitmap);
+                }
             }
             finally
             {
@@ -1726,6 +1740,7 @@ namespace CalriTix.UserForms
                     if (retList != 0)
                     {
                         MessageBox.Show(orgFile + "　でプリントリスト登録エラーが発生しました！");
+                        ret = -1;
                         break;
                     }
                     
@@ -1740,6 +1755,10 @@ namespace CalriTix.UserForms
 
                 ret = -1;
 
+            }
+            finally
+            {
+                parser.Close();
             }
 
 
@@ -1843,6 +1862,7 @@ namespace CalriTix.UserForms
 
                             //サムネイル保存
                             thumbnail.Save(path + @"\" + idname + @"-" + pageIdx.ToString() + ".png");
+                            thumbnail.Dispose();
 
                         }
 
@@ -1851,6 +1871,7 @@ namespace CalriTix.UserForms
             }
             catch
             {
+                MessageBox.Show(CurDoc + " プレビュー作成エラー！");
             }
 
 
@@ -1862,6 +1883,9 @@ namespace CalriTix.UserForms
 
             try
             {
+                //テンポラリーのdocxを削除
+                System.IO.File.Delete(outFileName.ToString());
+
                 //ファイルにアクセス権を追加
                 ClsWord.AddFileSecurity(saveFormat.ToString(), NowSecurity,
                                 FileSystemRights.FullControl, AccessControlType.Allow);
