@@ -128,11 +128,12 @@ namespace TeachingMaterialAddIn.Tests
             Assert.Equal(created.ToString(), grid["created"].ToString());
             Assert.Equal("TXS1M", grid["K1005"]);
 
-            ClsDB.ExcelQuestionSave("Math", "1700001", row.Select(f => f == "t_001" ? "t_002" : f).ToArray());
+            string[] updated = row.Select(f => f == "t_001" ? "t_002" : f).ToArray();
+            ClsDB.ExcelQuestionSave("Math", "1700001", updated);
             ClsDB.ExcelQuestionSave("Math", "1700002", row.Select(f => f == "t_001" ? "t_003" : f).ToArray());
             Assert.Equal(0, ClsDB.UppdateGridTbl("Math", "1700001"));
             // Both flagged questions were written once, so updating one again leaves the other's row alone.
-            ClsDB.ExcelQuestionSave("Math", "1700001", row.Select(f => f == "t_001" ? "t_002" : f).ToArray());
+            ClsDB.ExcelQuestionSave("Math", "1700001", updated);
             Assert.Equal(0, ClsDB.UppdateGridTbl("Math", "1700001"));
             Assert.Equal(new object[] { "t_002", "t_003" }, Ids(Repo("Math"), "GridTbl", "title"));
             Assert.Null(Scalar(Repo("Math"), "SELECT uppdate FROM questions WHERE id = 1700001"));
