@@ -414,11 +414,11 @@ namespace CalriTix.MyClass
                 }
                 else
                 {
-                    string dataa;
+                    string drive;
                     // GetDrive returns null when no optical drive exists. Concatenation then
                     // yields a path that starts with ":".
-                    dataa = GetDrive();
-                    str = dataa + ":" + Globals.ThisAddIn.CD_DATA_PATH + "\\" + kyokaID + mytitle;
+                    drive = GetDrive();
+                    str = drive + ":" + Globals.ThisAddIn.CD_DATA_PATH + "\\" + kyokaID + mytitle;
                 }
             }
             return str;
@@ -638,7 +638,7 @@ namespace CalriTix.MyClass
                     List<SqlCeParameter> parms = new List<SqlCeParameter>();
                     // The print file name is the title column plus ".docx". ExcelPrintSave must
                     // build it the same way, or the existence check would miss.
-                    string filename = fields[1] + ".docx";;
+                    string filename = fields[1] + ".docx";
                     parms.Add(new SqlCeParameter("@FILENAME", filename));
                     foreach (var parm in parms)
                     {
@@ -1131,11 +1131,11 @@ namespace CalriTix.MyClass
                     int intExist = (int)cmd.ExecuteScalar();
                     string drivePath = GetSysavelRoot();
                     string catPath = drivePath + "\\sysavelHS\\" + kyokaID;
-                    string xmlCat = catPath + "\\print_category.xml"; ;
+                    string xmlCat = catPath + "\\print_category.xml";
                     strTag = "";
                     GetCategoryTag(xmlCat, fields[2]);
                     string myflg = "収録データ";
-                    string ditectory = "default";
+                    string directory = "default";
                     string filename = fields[1] + ".docx";
                     string templateID = GetPTemplateID(kyokaID , fields[3]);
                     string nameID = GetPNamesID(kyokaID, fields[4]);
@@ -1155,7 +1155,7 @@ namespace CalriTix.MyClass
                         List<SqlCeParameter> parms2 = new List<SqlCeParameter>();
                         parms2.Add(new SqlCeParameter("@ID", printID));
                         parms2.Add(new SqlCeParameter("@TITLE", fields[1]));
-                        parms2.Add(new SqlCeParameter("@DIRECTORY", ditectory));
+                        parms2.Add(new SqlCeParameter("@DIRECTORY", directory));
                         parms2.Add(new SqlCeParameter("@CATEGORY", strTag));
                         parms2.Add(new SqlCeParameter("@TEMPLATEID", templateID));
                         parms2.Add(new SqlCeParameter("@NAMEID", nameID));
@@ -1181,7 +1181,7 @@ namespace CalriTix.MyClass
                         List<SqlCeParameter> parms2 = new List<SqlCeParameter>();
                         parms2.Add(new SqlCeParameter("@ID", printID));
                         parms2.Add(new SqlCeParameter("@TITLE", fields[1]));
-                        parms2.Add(new SqlCeParameter("@DIRECTORY", ditectory));
+                        parms2.Add(new SqlCeParameter("@DIRECTORY", directory));
                         parms2.Add(new SqlCeParameter("@CATEGORY", strTag));
                         parms2.Add(new SqlCeParameter("@TEMPLATEID", templateID));
                         parms2.Add(new SqlCeParameter("@NAMEID", nameID));
@@ -1382,56 +1382,56 @@ namespace CalriTix.MyClass
             }
             if (intNo == "2" || intNo == "3")
             {
-                string onakask;
-                string onaka;
-                string onaka1;
+                string firstNumber;
+                string number;
+                string numbers;
                 switch (fname)
                 {
                     case "StA":
-                        onaka = fname1.Substring(3);
+                        number = fname1.Substring(3);
                         // Replace swaps every "n" in the converted text, not just a placeholder,
                         // so the type text itself must not contain that letter.
-                        id = id.Replace("n", onaka);
+                        id = id.Replace("n", number);
                         break;
                     case "StB":
-                        onaka = fname1.Substring(3);
-                        id = id.Replace("n", onaka);
+                        number = fname1.Substring(3);
+                        id = id.Replace("n", number);
                         break;
                     case "StC":
-                        onaka = fname1.Substring(3);
-                        id = id.Replace("n", onaka);
+                        number = fname1.Substring(3);
+                        id = id.Replace("n", number);
                         break;
                     case "StD":
-                        onaka = fname1.Substring(3);
-                        id = id.Replace("n", onaka);
+                        number = fname1.Substring(3);
+                        id = id.Replace("n", number);
                         break;
                     case "StE":
-                        onaka = fname1.Substring(3);
-                        id = id.Replace("n", onaka);
+                        number = fname1.Substring(3);
+                        id = id.Replace("n", number);
                         break;
                     case "Sm":
-                        onaka = fname1.Substring(2);
-                        id = id.Replace("n", onaka);
+                        number = fname1.Substring(2);
+                        id = id.Replace("n", number);
                         break;
                     case "Bu":
-                        onaka = fname1.Substring(2);
-                        id = id.Replace("n", onaka);
+                        number = fname1.Substring(2);
+                        id = id.Replace("n", number);
                         break;
                     case "Sy":
                         // The "Sy"/"Su" forms expect "XX<n>-<m>" in fname1. A missing "-" makes
                         // IndexOf return -1 and Substring throw.
-                        onaka1 = fname1.Substring(2);
-                        onakask = onaka1.Substring(0, onaka1.IndexOf("-"));
-                        onaka = onaka1.Substring(onaka1.IndexOf("-") + 1);
-                        id = id.Replace("n", onakask);
-                        id = id.Replace("m", onaka);
+                        numbers = fname1.Substring(2);
+                        firstNumber = numbers.Substring(0, numbers.IndexOf("-"));
+                        number = numbers.Substring(numbers.IndexOf("-") + 1);
+                        id = id.Replace("n", firstNumber);
+                        id = id.Replace("m", number);
                         break;
                     case "Su":
-                        onaka1 = fname1.Substring(2);
-                        onakask = onaka1.Substring(0, onaka1.IndexOf("-"));
-                        onaka = onaka1.Substring(onaka1.IndexOf("-") + 1);
-                        id = id.Replace("n", onakask);
-                        id = id.Replace("m", onaka);
+                        numbers = fname1.Substring(2);
+                        firstNumber = numbers.Substring(0, numbers.IndexOf("-"));
+                        number = numbers.Substring(numbers.IndexOf("-") + 1);
+                        id = id.Replace("n", firstNumber);
+                        id = id.Replace("m", number);
                         break;
                     default:
                         break;
@@ -1705,7 +1705,7 @@ namespace CalriTix.MyClass
                     tbl = ds.Tables["Property"];
                     if (tbl.Rows.Count > 0)
                     {
-                        rtnHs = (string)tbl.Rows[0][4].ToString() + "|" + tbl.Rows[0][3].ToString();
+                        rtnHs = tbl.Rows[0][4].ToString() + "|" + tbl.Rows[0][3].ToString();
                     }
                     else
                     {
@@ -1889,11 +1889,7 @@ namespace CalriTix.MyClass
                 {
                     childXmlNode = inXmlNode.ChildNodes[i];
                     strChild = ((System.Xml.XmlElement)(childXmlNode)).GetAttribute("Text");
-                    if (inText == "")
-                    {
-                        strChild = strChild;
-                    }
-                    else
+                    if (inText != "")
                     {
                         strChild = inText + "＞" + strChild;
                     }
@@ -2021,21 +2017,21 @@ namespace CalriTix.MyClass
                 {
                     cn.Open();
                     string cmdStrInfo;
-                    SqlCeCommand adapters;
+                    SqlCeCommand cmd;
                     // DROP fails when the table does not exist yet. That error is ignored so the
                     // first build works.
                     try
                     {
                         cmdStrInfo = "DROP TABLE GridTbl";
-                        adapters = new SqlCeCommand(cmdStrInfo, cn);
-                        adapters.ExecuteNonQuery();
+                        cmd = new SqlCeCommand(cmdStrInfo, cn);
+                        cmd.ExecuteNonQuery();
                     }
                     catch
                     {
 
                     }
-                    adapters = new SqlCeCommand(sqlCreat, cn);
-                    adapters.ExecuteNonQuery();
+                    cmd = new SqlCeCommand(sqlCreat, cn);
+                    cmd.ExecuteNonQuery();
                 }
                 catch (SqlCeException ex)
                 {
@@ -2150,13 +2146,13 @@ namespace CalriTix.MyClass
                     try
                     {
                         cn.Open();
-                        SqlCeCommand adapters;
-                            adapters = new SqlCeCommand(sqlInsert, cn);
+                        SqlCeCommand cmd;
+                            cmd = new SqlCeCommand(sqlInsert, cn);
                             foreach (var parm in parmsIns)
                             {
-                                adapters.Parameters.Add(parm);
+                                cmd.Parameters.Add(parm);
                             }
-                            adapters.ExecuteNonQuery();
+                            cmd.ExecuteNonQuery();
                     }
                     catch (SqlCeException ex)
                     {
@@ -2196,10 +2192,10 @@ namespace CalriTix.MyClass
                 {
                     string cmdStrInfo =
                         "DELETE FROM GridTbl WHERE id = @ID";
-                        SqlCeCommand adapters;
-                        adapters = new SqlCeCommand(cmdStrInfo, cn);
-                        adapters.Parameters.Add(new SqlCeParameter("@ID", strQuestionID ?? ""));
-                        adapters.ExecuteNonQuery();
+                        SqlCeCommand cmd;
+                        cmd = new SqlCeCommand(cmdStrInfo, cn);
+                        cmd.Parameters.Add(new SqlCeParameter("@ID", strQuestionID ?? ""));
+                        cmd.ExecuteNonQuery();
                     sqtran.Commit();
                 }
                 catch (SqlCeException ex)
@@ -2293,23 +2289,23 @@ namespace CalriTix.MyClass
                         using (SqlCeConnection cn1 = new SqlCeConnection(connectString))
                         {
                                 cn1.Open();
-                                SqlCeCommand adapters;
-                                adapters = new SqlCeCommand(sqlInsert, cn1);
+                                SqlCeCommand cmd;
+                                cmd = new SqlCeCommand(sqlInsert, cn1);
                                 foreach (var parm in parmsIns)
                                 {
-                                    adapters.Parameters.Add(parm);
+                                    cmd.Parameters.Add(parm);
                                 }
-                                adapters.ExecuteNonQuery();
+                                cmd.ExecuteNonQuery();
                         }
                         using (SqlCeConnection cn2 = new SqlCeConnection(connectString))
                         {
                             cn2.Open();
-                            SqlCeCommand adapters;
+                            SqlCeCommand cmd;
                             cmdStrInfo = "UPDATE questions SET uppdate = Null WHERE id = @ID";
 
-                            adapters = new SqlCeCommand(cmdStrInfo, cn2);
-                            adapters.Parameters.Add(new SqlCeParameter("@ID", strid));
-                            adapters.ExecuteNonQuery();
+                            cmd = new SqlCeCommand(cmdStrInfo, cn2);
+                            cmd.Parameters.Add(new SqlCeParameter("@ID", strid));
+                            cmd.ExecuteNonQuery();
                         }
                         sqtran.Commit();
                     }
@@ -2372,12 +2368,12 @@ namespace CalriTix.MyClass
         {
             String connectString = GetConnectStringKyoka(kyokaID);
             DataSet dstResultAllAddress = new DataSet("Prints");
-            string mymode4 = "";
+            string mode = "";
             // "ment" is a mode flag, not an id. It lists all prints except the excluded category
             // codes and restricts them to shipped data.
             if (printID == "ment")
             {
-                mymode4 = printID;
+                mode = printID;
                 printID = null;
             }
             using (SqlCeConnection cn = new SqlCeConnection(connectString))
@@ -2406,7 +2402,7 @@ namespace CalriTix.MyClass
                         {
                             cmdStrInfo += " WHERE SUBSTRING(category_code, 1, 1) NOT IN (N'1', N'2', N'3', N'4')";
                         }
-                        if (mymode4 == "ment")
+                        if (mode == "ment")
                         {
                             cmdStrInfo += " AND my_flg = '収録データ'";
                         }
@@ -2718,7 +2714,7 @@ namespace CalriTix.MyClass
         }
 
         //** templates Table Read Template　******************
-        public static string GetQTemplatePath(string kyokaID, string pintTemplate)
+        public static string GetQTemplatePath(string kyokaID, string templateTitle)
         {
             string path;
             String connectString = GetConnectStringKyoka(kyokaID);
@@ -2731,7 +2727,7 @@ namespace CalriTix.MyClass
                     cn.Open();
                     string cmdQuery = "SELECT path FROM templates WHERE title = @TITLE";
                     SqlCeCommand cmd = new SqlCeCommand(cmdQuery, cn);
-                    cmd.Parameters.Add(new SqlCeParameter("@TITLE", pintTemplate ?? ""));
+                    cmd.Parameters.Add(new SqlCeParameter("@TITLE", templateTitle ?? ""));
                     objv = cmd.ExecuteScalar();
                     if (objv == System.DBNull.Value)
                     {
@@ -2762,7 +2758,7 @@ namespace CalriTix.MyClass
             return path;
         }
         //** names Table Read Pathname　******************
-        public static string GetQNameColumnPath(string kyokaID, string pintNameColumn)
+        public static string GetQNameColumnPath(string kyokaID, string nameColumnTitle)
         {
             string path;
             String connectString = GetConnectStringKyoka(kyokaID);
@@ -2775,7 +2771,7 @@ namespace CalriTix.MyClass
                     cn.Open();
                     string cmdQuery = "SELECT path FROM names WHERE title = @TITLE";
                     SqlCeCommand cmd = new SqlCeCommand(cmdQuery, cn);
-                    cmd.Parameters.Add(new SqlCeParameter("@TITLE", pintNameColumn ?? ""));
+                    cmd.Parameters.Add(new SqlCeParameter("@TITLE", nameColumnTitle ?? ""));
                     objv = cmd.ExecuteScalar();
                     if (objv == System.DBNull.Value)
                     {
@@ -3502,18 +3498,18 @@ namespace CalriTix.MyClass
         //** 使っているパソコンの光学ドライブ転送ディレクトリを取得 *********
         public static string GetDrive()
         {
-            String str1 = null;
+            String drive = null;
             string[] MyDrive = Environment.GetLogicalDrives();
             foreach (string p in MyDrive)
             {
                 DriveInfo MyDriveInfo = new DriveInfo(p.Substring(0, 1));
                 if (MyDriveInfo.DriveType == DriveType.CDRom)
                 {
-                    str1 = p.Substring(0, 1);
+                    drive = p.Substring(0, 1);
                 }
             }
 
-            return str1;
+            return drive;
         }
         //** 用件定義書にある項目がGridに存在しているかを返す。 */
         public static Boolean IsKomokuExistGridtbl(string kyokaID, string komokuMei)
@@ -3567,7 +3563,7 @@ namespace CalriTix.MyClass
         }
         ///////////////////////////////////////////////////////////////////////
         //** シリーズ分類ポロパティ読み込み **************
-        public static DataTable GetDataSetSeriesPropaty(string kyokaID, string swScholl)
+        public static DataTable GetDataSetSeriesPropaty(string kyokaID, string swSchool)
         {
             String connectString = GetConnectStringKyoka(kyokaID);
             DataSet dstResultAllAddress = new DataSet("Propatys");
@@ -3585,7 +3581,7 @@ namespace CalriTix.MyClass
                     cmdStrInfo += " ORDER BY sort";
 
                     adapter = new SqlCeDataAdapter(cmdStrInfo, cn);
-                    adapter.SelectCommand.Parameters.Add(new SqlCeParameter("@SCHOOL", swScholl ?? ""));
+                    adapter.SelectCommand.Parameters.Add(new SqlCeParameter("@SCHOOL", swSchool ?? ""));
 
                     adapter.Fill(dstResultAllAddress, "Propaty");
                     tbl = dstResultAllAddress.Tables["Propaty"];
@@ -3607,7 +3603,7 @@ namespace CalriTix.MyClass
         public static int AddGridTbl(string kyokaID)
         {
             int rtnHs = 0;
-            int intGryd =0;
+            int intCount =0;
             String connectString = GetConnectStringKyoka(kyokaID);
             DataSet dstResultAllAddress = new DataSet("Propatys");
 
@@ -3620,10 +3616,10 @@ namespace CalriTix.MyClass
                 try
                 {
                     string cmdStrInfo = "DELETE FROM GridTbl WHERE id IN (SELECT id FROM questions WHERE uppdate = 1)";
-                        SqlCeCommand adapters;
-                        adapters = new SqlCeCommand(cmdStrInfo, cn);
+                        SqlCeCommand cmd;
+                        cmd = new SqlCeCommand(cmdStrInfo, cn);
 
-                        adapters.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                 }
                 catch (SqlCeException ex)
                 {
@@ -3661,10 +3657,10 @@ namespace CalriTix.MyClass
                     { cn.Close(); }
                 }
             }
-            intGryd = tblQ.Rows.Count;
+            intCount = tblQ.Rows.Count;
             //** 問題データーのリピート開始 ************************
 
-            for (int j = 0; j < intGryd; j++)
+            for (int j = 0; j < intCount; j++)
             {
                 string strQID = tblQ.Rows[j]["id"].ToString();
 
@@ -3734,13 +3730,13 @@ namespace CalriTix.MyClass
                     try
                     {
                         cn.Open();
-                        SqlCeCommand adapters;
-                        adapters = new SqlCeCommand(sqlInsert, cn);
+                        SqlCeCommand cmd;
+                        cmd = new SqlCeCommand(sqlInsert, cn);
                         foreach (var parm in parmsIns)
                         {
-                            adapters.Parameters.Add(parm);
+                            cmd.Parameters.Add(parm);
                         }
-                        adapters.ExecuteNonQuery();
+                        cmd.ExecuteNonQuery();
                     }
                     catch (SqlCeException ex)
                     {
@@ -3764,10 +3760,10 @@ namespace CalriTix.MyClass
                     // This clears every flagged row, including questions flagged after the read
                     // above, which were not re-inserted.
                     string cmdStrInfo = "UPDATE questions SET uppdate = Null WHERE uppdate =1";
-                    SqlCeCommand adapters;
-                    adapters = new SqlCeCommand(cmdStrInfo, cn);
+                    SqlCeCommand cmd;
+                    cmd = new SqlCeCommand(cmdStrInfo, cn);
 
-                    adapters.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
                 }
                 catch (SqlCeException ex)
                 {
@@ -3785,9 +3781,9 @@ namespace CalriTix.MyClass
         ///////////////////////////////////////////////////////////////////////
         //**指定されたテーブルの削除 ************************
 
-        public static void DeleteTables (string dbFileneme)
+        public static void DeleteTables (string dbFilename)
         {
-            var connectString = "Data Source=" + dbFileneme + ";Password=;Persist Security Info=False";
+            var connectString = "Data Source=" + dbFilename + ";Password=;Persist Security Info=False";
 
             using (SqlCeConnection cn = new SqlCeConnection(connectString))
             {
@@ -3795,21 +3791,21 @@ namespace CalriTix.MyClass
                 {
                     cn.Open();
                     string cmdStrInfo = "delete from GridTbl";
-                    SqlCeCommand adapters;
-                    adapters = new SqlCeCommand(cmdStrInfo, cn);
-                    adapters.ExecuteNonQuery();
+                    SqlCeCommand cmd;
+                    cmd = new SqlCeCommand(cmdStrInfo, cn);
+                    cmd.ExecuteNonQuery();
                     cmdStrInfo = "delete from property_values";
-                    adapters = new SqlCeCommand(cmdStrInfo, cn);
-                    adapters.ExecuteNonQuery();
+                    cmd = new SqlCeCommand(cmdStrInfo, cn);
+                    cmd.ExecuteNonQuery();
                     cmdStrInfo = "delete from questions";
-                    adapters = new SqlCeCommand(cmdStrInfo, cn);
-                    adapters.ExecuteNonQuery();
+                    cmd = new SqlCeCommand(cmdStrInfo, cn);
+                    cmd.ExecuteNonQuery();
                     cmdStrInfo = "delete from print_list";
-                    adapters = new SqlCeCommand(cmdStrInfo, cn);
-                    adapters.ExecuteNonQuery();
+                    cmd = new SqlCeCommand(cmdStrInfo, cn);
+                    cmd.ExecuteNonQuery();
                     cmdStrInfo = "delete from prints";
-                    adapters = new SqlCeCommand(cmdStrInfo, cn);
-                    adapters.ExecuteNonQuery();
+                    cmd = new SqlCeCommand(cmdStrInfo, cn);
+                    cmd.ExecuteNonQuery();
                 }
                 catch (SqlCeException ex)
                 {
@@ -3911,10 +3907,10 @@ namespace CalriTix.MyClass
                 {
                     cn.Open();
                     strQ = "UPDATE property_types SET input_option = @OPTION WHERE id = 1005";
-                    SqlCeCommand adapters;
-                    adapters = new SqlCeCommand(strQ, cn);
-                    adapters.Parameters.Add(new SqlCeParameter("@OPTION", mojiretu ?? ""));
-                    adapters.ExecuteNonQuery();
+                    SqlCeCommand cmd;
+                    cmd = new SqlCeCommand(strQ, cn);
+                    cmd.Parameters.Add(new SqlCeParameter("@OPTION", mojiretu ?? ""));
+                    cmd.ExecuteNonQuery();
 
                 }
                 catch (SqlCeException ex)
@@ -3990,10 +3986,9 @@ namespace CalriTix.MyClass
         //** grid Table Read　****************************
         public static DataTable GetGridTableMydata(string strConn)
         {
-            String connectString = strConn;
             DataSet dstResult = new DataSet("Update");
 
-            using (SqlCeConnection cn = new SqlCeConnection(connectString))
+            using (SqlCeConnection cn = new SqlCeConnection(strConn))
             {
                 SqlCeDataAdapter adapter;
                 DataTable tbl = null;
@@ -4024,10 +4019,9 @@ namespace CalriTix.MyClass
         //** Mondai Table Read　****************************
         public static DataTable GetMondaiMydata(string strConn)
         {
-            String connectString = strConn;
             DataSet dstResult = new DataSet("Update");
 
-            using (SqlCeConnection cn = new SqlCeConnection(connectString))
+            using (SqlCeConnection cn = new SqlCeConnection(strConn))
             {
                 SqlCeDataAdapter adapter;
                 DataTable tbl = null;
@@ -4058,10 +4052,9 @@ namespace CalriTix.MyClass
         //** Mondai Table Read　****************************
         public static DataTable GetPropertyMydata(string strConn)
         {
-            String connectString = strConn;
             DataSet dstResult = new DataSet("Update");
 
-            using (SqlCeConnection cn = new SqlCeConnection(connectString))
+            using (SqlCeConnection cn = new SqlCeConnection(strConn))
             {
                 SqlCeDataAdapter adapter;
                 DataTable tbl = null;
@@ -4092,10 +4085,9 @@ namespace CalriTix.MyClass
         //** prints Table Read　****************************
         public static DataTable GetPrintsMydata(string strConn)
         {
-            String connectString = strConn;
             DataSet dstResult = new DataSet("Update");
 
-            using (SqlCeConnection cn = new SqlCeConnection(connectString))
+            using (SqlCeConnection cn = new SqlCeConnection(strConn))
             {
                 SqlCeDataAdapter adapter;
                 DataTable tbl = null;
@@ -4126,10 +4118,9 @@ namespace CalriTix.MyClass
         //** print_list Table Read　****************************
         public static DataTable GetPrintListMydata(string strConn)
         {
-            String connectString = strConn;
             DataSet dstResult = new DataSet("Update");
 
-            using (SqlCeConnection cn = new SqlCeConnection(connectString))
+            using (SqlCeConnection cn = new SqlCeConnection(strConn))
             {
                 SqlCeDataAdapter adapter;
                 DataTable tbl = null;
@@ -4381,9 +4372,8 @@ namespace CalriTix.MyClass
         ///////////// Repository　Series Update //////////////////
         public static  void SetSeriesBunrui(string kyokaID, string strBunrui)
         {
-            // Both sides of the test are the same, so only the empty string is rejected. A null
-            // value falls through and is sent as "".
-            if (strBunrui == "" || strBunrui == "")
+            // Only the empty string is rejected. A null value falls through and is sent as "".
+            if (strBunrui == "")
             {
                 return;
             }
@@ -4467,7 +4457,7 @@ namespace CalriTix.MyClass
                 SqlCeDataAdapter adapter;
                 DataTable tbl = null;
                 string strData = "";
-                int i1 = 0;
+                int intNum = 0;
 
                 try
                 {
@@ -4487,23 +4477,23 @@ namespace CalriTix.MyClass
                     {
                         strID = tbl.Rows[j]["id"].ToString();
                         strTitle = tbl.Rows[j]["title"].ToString();
-                        int lastINdex;
-                        lastINdex = strTitle.LastIndexOf("_");
-                        if (lastINdex > 0)
+                        int lastIndex;
+                        lastIndex = strTitle.LastIndexOf("_");
+                        if (lastIndex > 0)
                         {
-                            strData = strTitle.Substring(lastINdex + 1);
+                            strData = strTitle.Substring(lastIndex + 1);
                             if (strData.Length <= 2)
                             {
-                                if (int.TryParse(strData, out i1))
+                                if (int.TryParse(strData, out intNum))
                                 {
-                                    strTitle1 = strTitle.Substring(0, lastINdex + 1) + i1.ToString("000");
+                                    strTitle1 = strTitle.Substring(0, lastIndex + 1) + intNum.ToString("000");
                                     strSQL = "UPDATE questions SET title = @TITLE Where id = @ID";
-                                    SqlCeCommand adapters;
-                                    adapters = new SqlCeCommand(strSQL, cn);
-                                    adapters.Parameters.Add(new SqlCeParameter("@TITLE", strTitle1));
-                                    adapters.Parameters.Add(new SqlCeParameter("@ID", strID));
-                                    adapters.ExecuteNonQuery();
-                                    adapters.Dispose();
+                                    SqlCeCommand cmd;
+                                    cmd = new SqlCeCommand(strSQL, cn);
+                                    cmd.Parameters.Add(new SqlCeParameter("@TITLE", strTitle1));
+                                    cmd.Parameters.Add(new SqlCeParameter("@ID", strID));
+                                    cmd.ExecuteNonQuery();
+                                    cmd.Dispose();
                                 }
                             }
                         }
@@ -4534,7 +4524,7 @@ namespace CalriTix.MyClass
                 SqlCeDataAdapter adapter;
                 DataTable tbl = null;
                 string strData = "";
-                int i1 = 0;
+                int intNum = 0;
 
                 try
                 {
@@ -4554,23 +4544,23 @@ namespace CalriTix.MyClass
                     {
                         strID = tbl.Rows[j]["id"].ToString();
                         strTitle = tbl.Rows[j]["title"].ToString();
-                        int lastINdex;
-                        lastINdex = strTitle.LastIndexOf("_");
-                        if (lastINdex > 0)
+                        int lastIndex;
+                        lastIndex = strTitle.LastIndexOf("_");
+                        if (lastIndex > 0)
                         {
-                            strData = strTitle.Substring(lastINdex + 1);
+                            strData = strTitle.Substring(lastIndex + 1);
                             if (strData.Length <= 2)
                             {
-                                if (int.TryParse(strData, out i1))
+                                if (int.TryParse(strData, out intNum))
                                 {
-                                    strTitle1 = strTitle.Substring(0, lastINdex + 1) + i1.ToString("000");
+                                    strTitle1 = strTitle.Substring(0, lastIndex + 1) + intNum.ToString("000");
                                     strSQL = "UPDATE GridTbl SET title = @TITLE Where id = @ID";
-                                    SqlCeCommand adapters;
-                                    adapters = new SqlCeCommand(strSQL, cn);
-                                    adapters.Parameters.Add(new SqlCeParameter("@TITLE", strTitle1));
-                                    adapters.Parameters.Add(new SqlCeParameter("@ID", strID));
-                                    adapters.ExecuteNonQuery();
-                                    adapters.Dispose();
+                                    SqlCeCommand cmd;
+                                    cmd = new SqlCeCommand(strSQL, cn);
+                                    cmd.Parameters.Add(new SqlCeParameter("@TITLE", strTitle1));
+                                    cmd.Parameters.Add(new SqlCeParameter("@ID", strID));
+                                    cmd.ExecuteNonQuery();
+                                    cmd.Dispose();
                                 }
                             }
                         }
