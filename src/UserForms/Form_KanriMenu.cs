@@ -81,48 +81,32 @@ namespace CalriTix.UserForms
 
             int no;
 
-            string wo;
+            string wordXml;
 
             string strFilename;
 
             StreamWriter outwrite;
 
             //閉じるときのオブジェクト
-            object objCloseSave, objCloseFoemat;
-            //オブジェクトが未指定のプロパティに渡す値； 
-            object m1 = System.Reflection.Missing.Value;
-            object m2 = System.Reflection.Missing.Value;
-            object m3 = System.Reflection.Missing.Value;
-            object m4 = System.Reflection.Missing.Value;
-            object m5 = System.Reflection.Missing.Value;
-            object m6 = System.Reflection.Missing.Value;
-            object m7 = System.Reflection.Missing.Value;
-            object m8 = System.Reflection.Missing.Value;
-            object m9 = System.Reflection.Missing.Value;
-            object m10 = System.Reflection.Missing.Value;
-            object m11 = System.Reflection.Missing.Value;
-            object m12 = System.Reflection.Missing.Value;
-            object m13 = System.Reflection.Missing.Value;
-            object m14 = System.Reflection.Missing.Value;
-            object m15 = System.Reflection.Missing.Value;
+            object objCloseFormat, objCloseSave;
 
             //ファイルを開く
             doc = Globals.ThisAddIn.Application.Documents.Open(ref path,
-                                                                   ref m1,
-                                                                   ref m2,
-                                                                   ref m3,
-                                                                   ref m4,
-                                                                   ref m5,
-                                                                   ref m6,
-                                                                   ref m7,
-                                                                   ref m8,
-                                                                   ref m9,
-                                                                   ref m10,
-                                                                   ref m11,
-                                                                   ref m12,
-                                                                   ref m13,
-                                                                   ref m14,
-                                                                   ref m15);
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING,
+                                                                   ref MISSING);
 
             //ドキュメントをアクティブに
             doc.Activate();
@@ -133,7 +117,7 @@ namespace CalriTix.UserForms
                 //データを取得
                 try
                 {
-                    wo = doc.Sections[no].Range.WordOpenXML;
+                    wordXml = doc.Sections[no].Range.WordOpenXML;
 
                     switch (no)
                     {
@@ -166,7 +150,7 @@ namespace CalriTix.UserForms
                         //ファイルへ書き込む
                         outwrite = new StreamWriter(strFilename, false);
                         //アウトプット stream a
-                        outwrite.Write(wo.ToString());
+                        outwrite.Write(wordXml);
                         // ファイルクローズ
                         outwrite.Close();
                     }
@@ -178,10 +162,10 @@ namespace CalriTix.UserForms
                 }
             }
             //オブジェクトが未指定のプロパティに渡す値；
-            objCloseSave = Type.Missing;
-            objCloseFoemat = WdSaveOptions.wdDoNotSaveChanges;
+            objCloseFormat = Type.Missing;
+            objCloseSave = WdSaveOptions.wdDoNotSaveChanges;
             //保存せずに閉じる
-            doc.Close(ref objCloseFoemat, ref objCloseSave, ref objCloseSave);
+            doc.Close(ref objCloseSave, ref objCloseFormat, ref objCloseFormat);
 
         }
 
@@ -222,8 +206,6 @@ namespace CalriTix.UserForms
         /// <param name="wordfile"></param>
         private void MakeWord(string wordfile, int cnt)
         {
-            object objUnitHeader = Type.Missing;
-
             Word.Document doc;
 
             //ファイルを読んでデータを取得
@@ -237,7 +219,7 @@ namespace CalriTix.UserForms
                         
             //カーソルを文章の末尾まで移動
             object objUnit = Microsoft.Office.Interop.Word.WdUnits.wdStory;
-            Globals.ThisAddIn.Application.Selection.EndKey(ref objUnit, ref objUnitHeader);
+            Globals.ThisAddIn.Application.Selection.EndKey(ref objUnit, ref MISSING);
 
             
             //２問目以降は先頭に３行挿入する
@@ -249,19 +231,18 @@ namespace CalriTix.UserForms
             }
 
             //カーソルを文章の末尾まで移動
-            Globals.ThisAddIn.Application.Selection.EndKey(ref objUnit, ref objUnitHeader);
+            Globals.ThisAddIn.Application.Selection.EndKey(ref objUnit, ref MISSING);
             //XMLを入力
-            Globals.ThisAddIn.Application.Selection.InsertXML(strStream, ref objUnitHeader);
+            Globals.ThisAddIn.Application.Selection.InsertXML(strStream, ref MISSING);
 
             // The search starts at the current selection, so it finds the first "$$" from the
             // insertion point onward. That match is replaced with the running number.
             Globals.ThisAddIn.Application.Selection.Find.Text = "$$";
             Globals.ThisAddIn.Application.Selection.Find.Forward = true;
 
-            object oMissing = System.Reflection.Missing.Value;
-            Globals.ThisAddIn.Application.Selection.Find.Execute(ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing,
-                ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing,
-                ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing);
+            Globals.ThisAddIn.Application.Selection.Find.Execute(ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING,
+                ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING,
+                ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING);
             string s;
             if (cnt < 10)
             {
@@ -281,7 +262,7 @@ namespace CalriTix.UserForms
 
             // The cursor goes back to the start of the document. The next call moves it to the end
             // again before inserting.
-            Globals.ThisAddIn.Application.Selection.HomeKey(ref objUnit, ref objUnitHeader);
+            Globals.ThisAddIn.Application.Selection.HomeKey(ref objUnit, ref MISSING);
             
             }
         
@@ -293,7 +274,6 @@ namespace CalriTix.UserForms
         private void button3_Click(object sender, EventArgs e)
         {
             string path = @"C:\Documents and Settings\All Users\Application Data\sysavelHS\MATH_問題\0000\10034-Que.xml";
-            object objSave = Type.Missing;
 
             Microsoft.Office.Interop.Word.Document inDoc, outDoc;
 
@@ -341,26 +321,25 @@ namespace CalriTix.UserForms
             //新規アウトドキュメントのセクション数は１なのでもう１つ追加
             outDoc.Sections.Add(ref MISSING, ref MISSING);
             //アウトドキュメントのセクション１にインドキュメントのセクション１をXMLで挿入
-            outDoc.Sections[1].Range.InsertXML(inDoc.Sections[1].Range.WordOpenXML, ref objSave);
+            outDoc.Sections[1].Range.InsertXML(inDoc.Sections[1].Range.WordOpenXML, ref MISSING);
 
          
             Globals.ThisAddIn.Application.Selection.Find.Text = "$#";
             Globals.ThisAddIn.Application.Selection.Find.Forward = true;
 
-            object oMissing = System.Reflection.Missing.Value;
-            Globals.ThisAddIn.Application.Selection.Find.Execute(ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing,
-                ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing,
-                ref oMissing, ref oMissing, ref oMissing, ref oMissing, ref oMissing);
+            Globals.ThisAddIn.Application.Selection.Find.Execute(ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING,
+                ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING,
+                ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING);
 
             string strVal;
 
             strVal = "２";
 
             Word.Range obrange = Globals.ThisAddIn.Application.Selection.Range;
-            object WdEmptyValue = WdFieldType.wdFieldEmpty;
-            object boo = false;
-            object int4 = "eq \\x(" + strVal + ")";
-            Globals.ThisAddIn.Application.Selection.Fields.Add(obrange, ref WdEmptyValue, ref int4 ,ref boo);
+            object fieldType = WdFieldType.wdFieldEmpty;
+            object preserveFormatting = false;
+            object fieldText = "eq \\x(" + strVal + ")";
+            Globals.ThisAddIn.Application.Selection.Fields.Add(obrange, ref fieldType, ref fieldText ,ref preserveFormatting);
             
         }
 
@@ -446,11 +425,11 @@ namespace CalriTix.UserForms
             }
 
             //子ノードループ
-            foreach (TreeNode tnz in inNode.Nodes)
+            foreach (TreeNode childNode in inNode.Nodes)
             {
 
                 //子フォルダ作成
-                path = rootpath + @"\" + tnz.FullPath;
+                path = rootpath + @"\" + childNode.FullPath;
 
                 if (!Directory.Exists(path))
                 {
@@ -458,7 +437,7 @@ namespace CalriTix.UserForms
                 }
 
                 //さらに子ども
-                RecursiveMakeFolder(tnz, rootpath);
+                RecursiveMakeFolder(childNode, rootpath);
             }
 
         }
@@ -756,9 +735,7 @@ namespace CalriTix.UserForms
         //DB クリア
         private void button4_Click(object sender, EventArgs e)
         {
-            string mfile = @"";
-
-            mfile = "D:\\ContentData\\TEST\\Repository.sdf";
+            string mfile = "D:\\ContentData\\TEST\\Repository.sdf";
             // Tables are cleared in the database file at this fixed path, with no confirmation
             // step.
             ClsDB.DeleteTables(mfile);
@@ -836,9 +813,9 @@ namespace CalriTix.UserForms
                 {
                     string[] f;
 
-                    f = (string[])alist[(int)i];
+                    f = (string[])alist[i];
 
-                    int ret = WordReadPrint2(strpath, f);
+                    int ret = WordReadShougakouPrint(strpath, f);
                     if (ret != 0)
                     {
                         MessageBox.Show(f[1] + "　でプリント登録エラーが発生しました！");
@@ -878,11 +855,11 @@ namespace CalriTix.UserForms
 
             // Fonts are scaled only when the primary screen is at least W_size pixels wide. On
             // narrower screens the designer sizes are kept.
-            int Number = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width; //横サイズ
+            int screenWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width; //横サイズ
 
             ratio = Globals.ThisAddIn.F_size;
 
-            if (Number >= Globals.ThisAddIn.W_size)
+            if (screenWidth >= Globals.ThisAddIn.W_size)
             {
 
                 foreach (Control ctl in this.Controls)
@@ -903,13 +880,13 @@ namespace CalriTix.UserForms
         {
             int ret = 0;
 
-            string op, strFname, kinfo;
+            string op, strFname, kyokaID;
             string qSaveFolder;
 
-            string haed=fields[0];
+            string head=fields[0];
 
             // In "M" rows the Word file name is column 12, and in the other subjects column 11.
-            if (haed == "M")
+            if (head == "M")
             {
                 strFname = wpath + @"\" + fields[12];
             }
@@ -922,62 +899,47 @@ namespace CalriTix.UserForms
 
             object path = strFname;
 
-            //オブジェクトが未指定のプロパティに渡す値； 
-            object m3 = System.Reflection.Missing.Value;
-            object m4 = System.Reflection.Missing.Value;
-            object m5 = System.Reflection.Missing.Value;
-            object m6 = System.Reflection.Missing.Value;
-            object m7 = System.Reflection.Missing.Value;
-            object m8 = System.Reflection.Missing.Value;
-            object m9 = System.Reflection.Missing.Value;
-            object m10 = System.Reflection.Missing.Value;
-            object m11 = System.Reflection.Missing.Value;
-            object m12 = System.Reflection.Missing.Value;
-            object m13 = System.Reflection.Missing.Value;
-            object m14 = System.Reflection.Missing.Value;
-            object m15 = System.Reflection.Missing.Value;
-            object m16 = System.Reflection.Missing.Value;
 
-            switch (haed)
+            switch (head)
             {
                 case "M":
-                    kinfo = "Math";
+                    kyokaID = "Math";
                     break;
                 case "S":
-                    kinfo = "Science";
+                    kyokaID = "Science";
                     break;
                 case "Ph":
-                    kinfo = "Physical";
+                    kyokaID = "Physical";
                     break;
                 case "Ch":
-                    kinfo = "Chemistry";
+                    kyokaID = "Chemistry";
                     break;
                 case "Bi":
-                    kinfo = "Biology";
+                    kyokaID = "Biology";
                     break;
                 case "Ea":
-                    kinfo = "Earth";
+                    kyokaID = "Earth";
                     break;
                 case "Ou":
-                    kinfo = "Human";
+                    kyokaID = "Human";
                     break;
                 default:
-                    kinfo = "XXXX";
+                    kyokaID = "XXXX";
                     break;
             }
 
             //ID 取得
-            op = ClsDB.ExcelQuestionExist(kinfo, fields);
+            op = ClsDB.ExcelQuestionExist(kyokaID, fields);
 
             //未登録なら新規ID
             if (op == null)
             {
-                op = ClsDB.GetMondaiID_New(kinfo, 1);
+                op = ClsDB.GetMondaiID_New(kyokaID, 1);
             }
 
             //outファイルパス
             string outfolder;
-            outfolder = ClsDB.GetPathName(kinfo, "question", false);
+            outfolder = ClsDB.GetPathName(kyokaID, "question", false);
             //IDを分解して保存先を取得
             qSaveFolder = ClsDB.GetSaveFolder_New(op);
 
@@ -991,7 +953,7 @@ namespace CalriTix.UserForms
             }
 
             //問題リスト登録
-            ret = ClsDB.ExcelQuestionSave(kinfo, op, fields);
+            ret = ClsDB.ExcelQuestionSave(kyokaID, op, fields);
             if (ret != 0)
             {
                 MessageBox.Show("問題　" + strFname + "　でDB登録エラーが発生しました！");
@@ -1007,19 +969,19 @@ namespace CalriTix.UserForms
             //ファイルを開く
             Word.Document doc = Globals.ThisAddIn.Application.Documents.Open(ref path,
                                                                               ref confirmconversion,
-                                                                                       ref m3,
-                                                                                       ref m4,
-                                                                                       ref m5, ref m6,
-                                                                                       ref m7,
-                                                                                       ref m8,
-                                                                                       ref m9,
-                                                                                       ref m10,
-                                                                                       ref m11,
-                                                                                       ref m12,
-                                                                                       ref m13,
-                                                                                       ref m14,
-                                                                                       ref m15,
-                                                                                       ref m16);
+                                                                                       ref MISSING,
+                                                                                       ref MISSING,
+                                                                                       ref MISSING, ref MISSING,
+                                                                                       ref MISSING,
+                                                                                       ref MISSING,
+                                                                                       ref MISSING,
+                                                                                       ref MISSING,
+                                                                                       ref MISSING,
+                                                                                       ref MISSING,
+                                                                                       ref MISSING,
+                                                                                       ref MISSING,
+                                                                                       ref MISSING,
+                                                                                       ref MISSING);
 
             // A document that does not have exactly two sections only raises a warning. Every
             // section is still processed.
@@ -1051,7 +1013,7 @@ namespace CalriTix.UserForms
                             text = "Que";
                             break;
                         case 2:
-                            if (haed == "M")
+                            if (head == "M")
                             {
                                 text = "Ans";
                             }
@@ -1090,7 +1052,7 @@ namespace CalriTix.UserForms
                     }
 
                     //プロパティ登録（前のセクションのエラー -1 は残す）
-                    int retProp = ClsDB.ExcelPropertySave(kinfo,  op, fields);
+                    int retProp = ClsDB.ExcelPropertySave(kyokaID,  op, fields);
                     if (ret != -1)
                     {
                         ret = retProp;
@@ -1100,7 +1062,7 @@ namespace CalriTix.UserForms
                     //プレビューを作成
                     string id;
                     id = op + "-" + text;
-                    CreatePreview(strOutFname, outfolder, id, strFname, kinfo,sec );
+                    CreatePreview(strOutFname, outfolder, id, strFname, kyokaID,sec );
                     
                 }
                 catch (Exception ex)
@@ -1114,10 +1076,10 @@ namespace CalriTix.UserForms
             }
 
             //オブジェクトが未指定のプロパティに渡す値；
-            object objCloseSave = Type.Missing;
-            object objCloseFoemat = WdSaveOptions.wdDoNotSaveChanges;
+            object objCloseFormat = Type.Missing;
+            object objCloseSave = WdSaveOptions.wdDoNotSaveChanges;
 
-            doc.Close(ref objCloseFoemat, ref objCloseSave, ref objCloseSave);
+            doc.Close(ref objCloseSave, ref objCloseFormat, ref objCloseFormat);
 
             doc = null;
 
@@ -1129,7 +1091,7 @@ namespace CalriTix.UserForms
         //非保護モードでファイル変換と表示(縮小可)
         public void CreatePreview(string fname, string path, string idname, string infname, string kyokaID, int secno)
         {
-            object saveFormat;
+            object xpsFileName;
             object outFileName;
             object fileFormat;
 
@@ -1139,13 +1101,13 @@ namespace CalriTix.UserForms
             //アクティブドキュメント
             outFileName = System.IO.Path.GetTempPath() + "resta_"
                     + System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss-ffff ")
-                    + Path.GetExtension(".docx");
+                    + ".docx";
 
             // This name is built separately from outFileName, so its timestamp can differ from the
             // .docx name. The two files are only linked through these variables.
-            saveFormat = System.IO.Path.GetTempPath() + "resta_"
+            xpsFileName = System.IO.Path.GetTempPath() + "resta_"
                     + System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss-ffff ")
-                    + Path.GetExtension(".xps");
+                    + ".xps";
 
 
             //作業中のファイルをテンポラリーファイルへコピー
@@ -1227,7 +1189,7 @@ namespace CalriTix.UserForms
                 {
                 }
 
-                inDoc.SaveAs2(ref saveFormat, ref fileFormat, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING,
+                inDoc.SaveAs2(ref xpsFileName, ref fileFormat, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING,
                               ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING);
 
                 // Marking the copy as saved, together with wdDoNotSaveChanges, closes it without a
@@ -1240,7 +1202,7 @@ namespace CalriTix.UserForms
                 inDoc = null;
                
                 // The XPS file Word just wrote is opened read-only. Each page becomes its own PNG.
-                using (XpsDocument xpsDoc = new Xps.XpsDocument(saveFormat.ToString(),System.IO.FileAccess.Read))
+                using (XpsDocument xpsDoc = new Xps.XpsDocument(xpsFileName.ToString(),System.IO.FileAccess.Read))
                 {
 
                     FixedDocumentSequence fixedDocSeq = xpsDoc.GetFixedDocumentSequence();
@@ -1294,11 +1256,11 @@ namespace CalriTix.UserForms
                 System.IO.File.Delete(outFileName.ToString());
 
                 //ファイルにアクセス権を追加
-                ClsWord.AddFileSecurity(saveFormat.ToString(), NowSecurity,
+                ClsWord.AddFileSecurity(xpsFileName.ToString(), NowSecurity,
                                 FileSystemRights.FullControl, AccessControlType.Allow);
 
                 //テンポラリーファイルを削除
-                System.IO.File.Delete(saveFormat.ToString());
+                System.IO.File.Delete(xpsFileName.ToString());
             }
             catch
             {
@@ -1369,76 +1331,61 @@ namespace CalriTix.UserForms
         {
             int ret = 0;
 
-            string op, strFname2, kinfo, text;
+            string op, strFname2, kyokaID, text;
             string outfolder;
 
             string path = wpath + @"\" + fields[1] + @".docx";
             object opath = path;
 
-            object m2 = System.Reflection.Missing.Value;
-            object m3 = System.Reflection.Missing.Value;
-            object m4 = System.Reflection.Missing.Value;
-            object m5 = System.Reflection.Missing.Value;
-            object m6 = System.Reflection.Missing.Value;
-            object m7 = System.Reflection.Missing.Value;
-            object m8 = System.Reflection.Missing.Value;
-            object m9 = System.Reflection.Missing.Value;
-            object m10 = System.Reflection.Missing.Value;
-            object m11 = System.Reflection.Missing.Value;
-            object m12 = System.Reflection.Missing.Value;
-            object m13 = System.Reflection.Missing.Value;
-            object m14 = System.Reflection.Missing.Value;
-            object m15 = System.Reflection.Missing.Value;
-            object m16 = System.Reflection.Missing.Value;
 
-            string haed = fields[0];
+            string head = fields[0];
 
-            switch (haed)
+            switch (head)
             {
                 case "M":
-                    kinfo = "Math";
+                    kyokaID = "Math";
                     break;
                 case "S":
-                    kinfo = "Science";
+                    kyokaID = "Science";
                     break;
                 // Print codes use single letters (P, C, B, E, H), unlike the two-letter codes
                 // WordRead uses.
                 case "P":
-                    kinfo = "Physical";
+                    kyokaID = "Physical";
                     break;
                 case "C":
-                    kinfo = "Chemistry";
+                    kyokaID = "Chemistry";
                     break;
                 case "B":
-                    kinfo = "Biology";
+                    kyokaID = "Biology";
                     break;
                 case "E":
-                    kinfo = "Earth";
+                    kyokaID = "Earth";
                     break;
                 case "H":
-                    kinfo = "Human";
+                    kyokaID = "Human";
                     break;
                     
                 default:
-                    kinfo = "XXXX";
+                    kyokaID = "XXXX";
                     break;
             }
 
 
 
             //ID 取得
-            op = ClsDB.ExcelPrintExist(kinfo, fields);
+            op = ClsDB.ExcelPrintExist(kyokaID, fields);
 
             //未登録なら新規ID
             if (op == null)
             {
-                op = ClsDB.GetPrintID2(kinfo, 1);
+                op = ClsDB.GetPrintID2(kyokaID, 1);
             }
 
 
 
             //outファイルパス
-            outfolder = ClsDB.GetPathName(kinfo, "print", false);
+            outfolder = ClsDB.GetPathName(kyokaID, "print", false);
             //IDを分解して保存先を取得
             string qSaveFolder = ClsDB.GetSaveFolder(op);
 
@@ -1452,7 +1399,7 @@ namespace CalriTix.UserForms
             }
 
             //プリントリスト登録
-            ret = ClsDB.ExcelPrintSave(kinfo, op, fields);
+            ret = ClsDB.ExcelPrintSave(kyokaID, op, fields);
             if (ret != 0)
             {
                 MessageBox.Show("プリント　" + path + "　でDB登録エラーが発生しました！");
@@ -1462,20 +1409,20 @@ namespace CalriTix.UserForms
             //ファイルを開く
             Microsoft.Office.Interop.Word.Document doc = Globals.ThisAddIn.Application.Documents.Open(
                                                                            ref opath,
-                                                                           ref m2,
-                                                                                    ref m3,
-                                                                                    ref m4,
-                                                                                    ref m5, ref m6,
-                                                                                    ref m7,
-                                                                                    ref m8,
-                                                                                    ref m9,
-                                                                                    ref m10,
-                                                                                    ref m11,
-                                                                                    ref m12,
-                                                                                    ref m13,
-                                                                                    ref m14,
-                                                                                    ref m15,
-                                                                                    ref m16);
+                                                                           ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING, ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING,
+                                                                                    ref MISSING);
 
             //ドキュメントをアクティブに
             doc.Activate();
@@ -1489,15 +1436,15 @@ namespace CalriTix.UserForms
             id = op + "-" + text;
 
             //プレビュー作成
-            CreatePrintPreview(outfolder, id, path, kinfo);
+            CreatePrintPreview(outfolder, id, path, kyokaID);
 
 
 
             //オブジェクトが未指定のプロパティに渡す値；
-            object objCloseSave = Type.Missing;
-            object objCloseFoemat = WdSaveOptions.wdDoNotSaveChanges;
+            object objCloseFormat = Type.Missing;
+            object objCloseSave = WdSaveOptions.wdDoNotSaveChanges;
 
-            doc.Close(ref objCloseFoemat, ref objCloseSave, ref objCloseSave);
+            doc.Close(ref objCloseSave, ref objCloseFormat, ref objCloseFormat);
 
 
             //wordファイルを保存先へコピー 2013-04-22 追加
@@ -1511,11 +1458,11 @@ namespace CalriTix.UserForms
         }
 
         //小学校プリント登録
-        private int WordReadPrint2(string wpath, string[] fields)
+        private int WordReadShougakouPrint(string wpath, string[] fields)
         {
             int ret = 0;
 
-            string op, strFname2, kinfo, text;
+            string op, strFname2, kyokaID, text;
             string outfolder;
 
             //ファイル名から拡張子を除く
@@ -1531,48 +1478,48 @@ namespace CalriTix.UserForms
             object opath = path;
 
             // Only the first character of the code picks the subject.
-            string haed = fields[0].Substring(0, 1);
+            string head = fields[0].Substring(0, 1);
 
-            switch (haed)
+            switch (head)
             {
                 case "M":
-                    kinfo = "Math";
+                    kyokaID = "Math";
                     break;
                 case "S":
-                    kinfo = "Science";
+                    kyokaID = "Science";
                     break;
                 case "P":
-                    kinfo = "Physical";
+                    kyokaID = "Physical";
                     break;
                 case "C":
-                    kinfo = "Chemistry";
+                    kyokaID = "Chemistry";
                     break;
                 case "B":
-                    kinfo = "Biology";
+                    kyokaID = "Biology";
                     break;
                 case "E":
-                    kinfo = "Earth";
+                    kyokaID = "Earth";
                     break;
                 case "H":
-                    kinfo = "Human";
+                    kyokaID = "Human";
                     break;
 
                 default:
-                    kinfo = "XXXX";
+                    kyokaID = "XXXX";
                     break;
             }
 
             //ID 取得
-            op = ClsDB.ExcelPrintExist(kinfo, fields);
+            op = ClsDB.ExcelPrintExist(kyokaID, fields);
 
             //未登録なら新規ID
             if (op == null)
             {
-                op = ClsDB.GetPrintID2(kinfo, 1);
+                op = ClsDB.GetPrintID2(kyokaID, 1);
             }
 
             //outファイルパス
-            outfolder = ClsDB.GetPathName(kinfo, "print", false);
+            outfolder = ClsDB.GetPathName(kyokaID, "print", false);
             string qSaveFolder = ClsDB.GetSaveFolder(op);
 
             //保存先フォルダ
@@ -1586,7 +1533,7 @@ namespace CalriTix.UserForms
 
             //プリントリスト登録
             fields[4] = "指定なし";
-            int retSave = ClsDB.ExcelPrintSave(kinfo, op, fields);
+            int retSave = ClsDB.ExcelPrintSave(kyokaID, op, fields);
             if (retSave != 0)
             {
                 MessageBox.Show("プリント　" + path + "　でDB登録エラーが発生しました！");
@@ -1608,13 +1555,13 @@ namespace CalriTix.UserForms
             //プレビューを作成
             string id;
             id = op + "-" + text;
-            CreatePrintPreview(outfolder, id, path, kinfo);
+            CreatePrintPreview(outfolder, id, path, kyokaID);
 
             //オブジェクトが未指定のプロパティに渡す値；
-            object objCloseSave = Type.Missing;
-            object objCloseFoemat = WdSaveOptions.wdDoNotSaveChanges;
+            object objCloseFormat = Type.Missing;
+            object objCloseSave = WdSaveOptions.wdDoNotSaveChanges;
 
-            doc.Close(ref objCloseFoemat, ref objCloseSave, ref objCloseSave);
+            doc.Close(ref objCloseSave, ref objCloseFormat, ref objCloseFormat);
 
             //wordファイルを保存先へコピー
             strFname2 = outfolder + @"\" + op + ".docx";
@@ -1630,7 +1577,7 @@ namespace CalriTix.UserForms
         //戻値    ：0=成功 0以外＝失敗
         //作成    ：2013/06/03
         //------------------------------------――
-        private int ExcelPrintListAdd(string strPath, string strID, string[] fields)
+        private int ExcelPrintListAdd(string strPath, string kyokaID, string[] fields)
         {
 
             int ret = 0;
@@ -1641,18 +1588,12 @@ namespace CalriTix.UserForms
             string refQID;
 
 
-            string kinfo;
-
-            //種別取得        
-            kinfo = strID;
-
-
             // １）プリントIDを取得
             string refPrintID;
             // The print must already be registered under "<column 1>.docx", otherwise the list is
             // not written.
             orgFile = fields[1] + ".docx";
-            refPrintID = ClsDB.GetPIDFromFilename(kinfo, orgFile);
+            refPrintID = ClsDB.GetPIDFromFilename(kyokaID, orgFile);
             if (refPrintID == null)
             {
                 MessageBox.Show(orgFile + "　が登録されていません！");
@@ -1711,7 +1652,7 @@ namespace CalriTix.UserForms
 
 
                 //先に仮登録を取り消しておく（データがなくなっている可能性があるので）
-                ClsDB.DeletePrintList(kinfo, refPrintID);
+                ClsDB.DeletePrintList(kyokaID, refPrintID);
 
 
 
@@ -1721,10 +1662,10 @@ namespace CalriTix.UserForms
                 {
                     string[] f;
 
-                    f = (string[])alist[(int)i];
+                    f = (string[])alist[i];
 
                     orgFile = f[0] + ".docx";
-                    refQID = ClsDB.GetQIDFromFilename(kinfo, orgFile);
+                    refQID = ClsDB.GetQIDFromFilename(kyokaID, orgFile);
                     if (refQID == null)
                     {
                         MessageBox.Show(orgFile + "　が登録されていません！");
@@ -1736,7 +1677,7 @@ namespace CalriTix.UserForms
                     // Ranks start at 1 and follow the row order in the CSV.
                     int rank = i + 1;
 
-                    int retList = ClsDB.WritePrintList(kinfo, refPrintID, refQID, rank);
+                    int retList = ClsDB.WritePrintList(kyokaID, refPrintID, refQID, rank);
                     if (retList != 0)
                     {
                         MessageBox.Show(orgFile + "　でプリントリスト登録エラーが発生しました！");
@@ -1772,7 +1713,7 @@ namespace CalriTix.UserForms
         //プリントのプレビュー画像を作成
         public void CreatePrintPreview(string path, string idname, string infname, string kyokaID )
         {
-            object saveFormat;
+            object xpsFileName;
             object outFileName;
             object fileFormat;
 
@@ -1782,11 +1723,11 @@ namespace CalriTix.UserForms
             //アクティブドキュメント
             outFileName = System.IO.Path.GetTempPath() + "resta_"
                     + System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss-ffff ")
-                    + Path.GetExtension(".docx");
+                    + ".docx";
 
-            saveFormat = System.IO.Path.GetTempPath() + "resta_"
+            xpsFileName = System.IO.Path.GetTempPath() + "resta_"
                     + System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss-ffff ")
-                    + Path.GetExtension(".xps");
+                    + ".xps";
 
 
             //作業中のファイルをテンポラリーファイルへコピー
@@ -1822,7 +1763,7 @@ namespace CalriTix.UserForms
                 inDoc.ActiveWindow.View.Type = WdViewType.wdPrintView;
 
 
-                inDoc.SaveAs2(ref saveFormat, ref fileFormat, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING,
+                inDoc.SaveAs2(ref xpsFileName, ref fileFormat, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING,
                               ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING, ref MISSING);
 
 
@@ -1833,7 +1774,7 @@ namespace CalriTix.UserForms
                 inDoc.Close(ref saveOption, ref MISSING, ref MISSING);
                 inDoc = null;
 
-                using (XpsDocument xpsDoc = new Xps.XpsDocument(saveFormat.ToString(), System.IO.FileAccess.Read))
+                using (XpsDocument xpsDoc = new Xps.XpsDocument(xpsFileName.ToString(), System.IO.FileAccess.Read))
                 {
 
                     FixedDocumentSequence fixedDocSeq = xpsDoc.GetFixedDocumentSequence();
@@ -1887,11 +1828,11 @@ namespace CalriTix.UserForms
                 System.IO.File.Delete(outFileName.ToString());
 
                 //ファイルにアクセス権を追加
-                ClsWord.AddFileSecurity(saveFormat.ToString(), NowSecurity,
+                ClsWord.AddFileSecurity(xpsFileName.ToString(), NowSecurity,
                                 FileSystemRights.FullControl, AccessControlType.Allow);
 
                 //テンポラリーファイルを削除
-                System.IO.File.Delete(saveFormat.ToString());
+                System.IO.File.Delete(xpsFileName.ToString());
             }
             catch
             {
@@ -1961,8 +1902,8 @@ namespace CalriTix.UserForms
         private string Title3keta(string intitle)
         {
             string retTitle = intitle;
-            string num = "";
-            int num2 = 0;
+            string strNum = "";
+            int intNum = 0;
             int pos;
 
 
@@ -1973,12 +1914,12 @@ namespace CalriTix.UserForms
             // first character. Either title is returned unchanged.
             if(pos>0)
             {
-            num=intitle.Substring(pos+1);
+            strNum=intitle.Substring(pos+1);
             // A tail that is not a number is left as it is, for example "abc_x". A tail like "-5"
             // parses, so "abc_-5" becomes "abc_-005".
-            if (int.TryParse(num, out num2) == true)
+            if (int.TryParse(strNum, out intNum) == true)
             {
-                retTitle = intitle.Substring(0, pos + 1) + num2.ToString("000");
+                retTitle = intitle.Substring(0, pos + 1) + intNum.ToString("000");
             }
             }
 
@@ -2017,9 +1958,9 @@ namespace CalriTix.UserForms
             string path = @"Data Source=" + @"D:\ContentData\TEST\Repository.sdf" + @";Password=;Persist Security Info=False";
 
             string mes = "DBマージを実行します。よろしいですか？";
-            DialogResult result2 = MessageBox.Show(mes, "確認", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            DialogResult result = MessageBox.Show(mes, "確認", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             // Only an explicit No cancels. Closing the box any other way also returns No.
-            if (result2 == DialogResult.No)
+            if (result == DialogResult.No)
             {
                 //「いいえ」の時の処理
                 return;
@@ -2061,7 +2002,6 @@ namespace CalriTix.UserForms
             DataTable objDataTbl = null;
             //初期化
             int intAddRec = 0;
-            int UpCount = 0;
 
             using (SqlCeConnection myConnection = new SqlCeConnection(strConnMy))
             {
@@ -2090,13 +2030,7 @@ namespace CalriTix.UserForms
                         // compared or updated.
                         newRow.ItemArray = dtbl1.Rows[n].ItemArray;
 
-                        string kobno;
-                        kobno = dtbl1.Rows[n]["id"].ToString();
-
                         objDataTbl.Rows.Add(newRow);
-
-                        //更新件数カウント
-                        UpCount = UpCount + 1;
 
                     }
 
@@ -2119,7 +2053,7 @@ namespace CalriTix.UserForms
                     }
 
                 }
-                catch (SqlCeException sqlError)
+                catch (SqlCeException)
                 {
                 }
                 finally
@@ -2141,7 +2075,6 @@ namespace CalriTix.UserForms
             DataTable objDataTbl = null;
             //初期化
             int intAddRec = 0;
-            int UpCount = 0;
 
             using (SqlCeConnection myConnection = new SqlCeConnection(strConnMy))
             {
@@ -2167,15 +2100,7 @@ namespace CalriTix.UserForms
 
                         newRow.ItemArray = dtbl1.Rows[n].ItemArray;
 
-                        string questinID;
-                        string typeID;
-                        questinID = dtbl1.Rows[n]["question_id"].ToString();
-                        typeID = dtbl1.Rows[n]["type_id"].ToString();
-
                         objDataTbl.Rows.Add(newRow);
-
-                        //更新件数カウント
-                        UpCount = UpCount + 1;
 
                     }
 
@@ -2198,7 +2123,7 @@ namespace CalriTix.UserForms
                     }
 
                 }
-                catch (SqlCeException sqlError)
+                catch (SqlCeException)
                 {
                 }
                 finally
@@ -2220,7 +2145,6 @@ namespace CalriTix.UserForms
             DataTable objDataTbl = null;
             //初期化
             int intAddRec = 0;
-            int UpCount = 0;
 
             using (SqlCeConnection myConnection = new SqlCeConnection(strConnMy))
             {
@@ -2247,13 +2171,7 @@ namespace CalriTix.UserForms
 
                         newRow.ItemArray = dtbl1.Rows[n].ItemArray;
 
-                        string kobno;
-                        kobno = dtbl1.Rows[n]["id"].ToString();
-
                         objDataTbl.Rows.Add(newRow);
-
-                        //更新件数カウント
-                        UpCount = UpCount + 1;
 
                     }
 
@@ -2270,12 +2188,12 @@ namespace CalriTix.UserForms
 
 
                     }
-                    catch (SqlCeException sqlError)
+                    catch (SqlCeException)
                     {
                     }
 
                 }
-                catch (SqlCeException sqlError)
+                catch (SqlCeException)
                 {
                 }
                 finally
@@ -2314,7 +2232,7 @@ namespace CalriTix.UserForms
                     objDataTbl = dataset.Tables["Text"];
 
                 }
-                catch (SqlCeException sqlError)
+                catch (SqlCeException)
                 {
                 }
                 finally
@@ -2358,7 +2276,7 @@ namespace CalriTix.UserForms
                     objAdapter.Fill(dataset, "Text");
                     objDataTbl = dataset.Tables["Text"];
                 }
-                catch (SqlCeException sqlError)
+                catch (SqlCeException)
                 {
                 }
                 finally
@@ -2399,7 +2317,7 @@ namespace CalriTix.UserForms
                     objAdapter.Fill(dataset, "Text");
                     objDataTbl = dataset.Tables["Text"];
                 }
-                catch (SqlCeException sqlError)
+                catch (SqlCeException)
                 {
                 }
                 finally
