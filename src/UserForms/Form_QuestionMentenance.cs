@@ -84,15 +84,10 @@ namespace CalriTix.UserForms
                 string BeforeBunrui = "";
                 string bunrui = "";
                 string key_id = "";
-                string checkBoxName = "";
-                string ItemTekiyou = "";
                 for (int i = 0; i < dtCount; i++)
                 {
-                    string strDisplay = dt.Rows[i]["display"].ToString(); //表示名
                     string strValue = dt.Rows[i]["name"].ToString(); //購入者情報
                     bunrui = dt.Rows[i]["bunrui"].ToString();    //シリーズ種別
-                    string simbol = dt.Rows[i]["simbol"].ToString();   //記号
-                    string instal = dt.Rows[i]["instal"].ToString();   //インストールファイル名
                     key_id = dt.Rows[i]["keyid"].ToString();   //KeyID
 
                     //グループボックスでわける
@@ -161,8 +156,6 @@ namespace CalriTix.UserForms
 
                     // The checkbox Name is the row's key id, so later lookups by name depend on
                     // key ids being unique across rows.
-                    ItemTekiyou = key_id;
-
                     switch (bunrui)
                     {
                         // テキスト
@@ -172,8 +165,7 @@ namespace CalriTix.UserForms
                             // All series checkboxes carry the same Tag value, so the Tag alone
                             // cannot tell them apart. The Name is what identifies each one.
                             this.seriesChekBoxes[i].Tag = "1005";
-                            checkBoxName = ItemTekiyou;
-                            this.seriesChekBoxes[i].Name = checkBoxName;
+                            this.seriesChekBoxes[i].Name = key_id;
                             // tabIndex is a shared counter, so checkboxes continue the tab order
                             // from whatever was built before this call.
                             this.seriesChekBoxes[i].TabIndex = tabIndex++;
@@ -187,8 +179,7 @@ namespace CalriTix.UserForms
                             this.seriesChekBoxes[i] = new CheckBox();
                             this.seriesChekBoxes[i].AutoSize = true;
                             this.seriesChekBoxes[i].Tag = "1005";
-                            checkBoxName = ItemTekiyou;
-                            this.seriesChekBoxes[i].Name = checkBoxName;
+                            this.seriesChekBoxes[i].Name = key_id;
                             this.seriesChekBoxes[i].TabIndex = tabIndex++;
                             this.seriesChekBoxes[i].Text = strValue; 
                             this.seriesChekBoxes[i].UseVisualStyleBackColor = true;
@@ -200,8 +191,7 @@ namespace CalriTix.UserForms
                             this.seriesChekBoxes[i] = new CheckBox();
                             this.seriesChekBoxes[i].AutoSize = true;
                             this.seriesChekBoxes[i].Tag = "1005";
-                            checkBoxName = ItemTekiyou;
-                            this.seriesChekBoxes[i].Name = checkBoxName;
+                            this.seriesChekBoxes[i].Name = key_id;
                             this.seriesChekBoxes[i].TabIndex = tabIndex++;
                             this.seriesChekBoxes[i].Text = strValue; 
                             this.seriesChekBoxes[i].UseVisualStyleBackColor = true;
@@ -213,8 +203,7 @@ namespace CalriTix.UserForms
                             this.seriesChekBoxes[i] = new CheckBox();
                             this.seriesChekBoxes[i].AutoSize = true;
                             this.seriesChekBoxes[i].Tag = "1005";
-                            checkBoxName = ItemTekiyou;
-                            this.seriesChekBoxes[i].Name = checkBoxName;
+                            this.seriesChekBoxes[i].Name = key_id;
                             this.seriesChekBoxes[i].TabIndex = tabIndex++;
                             this.seriesChekBoxes[i].Text = strValue;
                             this.seriesChekBoxes[i].UseVisualStyleBackColor = true;
@@ -341,22 +330,17 @@ namespace CalriTix.UserForms
             string BeforeBunrui = "";
             string bunrui = "";
             string key_id = "";
-            string checkBoxName ="";
             string system = "";
             string BeforeSystem = "";
-            string ItemTekiyou = "";
 
             for (int i = 0; i < dtCount; i++)
             {
-                string strDisplay = dt.Rows[i]["display"].ToString(); //表示名
                 string strValue = dt.Rows[i]["name"].ToString(); //購入者情報
                 // This takes the first six characters of the name as the system group key, so
                 // every row name must have at least six characters or Substring throws. For
                 // example, "システム数1..." gives the key "システム数1", which has exactly six characters.
                 system = strValue.Substring(0, 6);       //システム別グループ
                 bunrui = dt.Rows[i]["bunrui"].ToString();    //シリーズ種別
-                string simbol = dt.Rows[i]["simbol"].ToString();   //記号
-                string instal = dt.Rows[i]["instal"].ToString();   //インストールファイル名
                 key_id = dt.Rows[i]["keyid"].ToString();   //KeyID
 
                 // A group's panels and labels are set up only when the key differs from the
@@ -579,13 +563,11 @@ namespace CalriTix.UserForms
                     labelName = "問題集";
                 }
 
-                ItemTekiyou = key_id;
 
                 this.seriesChekBoxes[i] = new CheckBox();
                 this.seriesChekBoxes[i].AutoSize = true;
                 this.seriesChekBoxes[i].Tag = "1005";
-                checkBoxName = ItemTekiyou;
-                this.seriesChekBoxes[i].Name = checkBoxName;
+                this.seriesChekBoxes[i].Name = key_id;
                 // The fixed Size has little effect, because AutoSize is also on and resizes the
                 // box to fit its text.
                 this.seriesChekBoxes[i].Size = new Size(48, 12);
